@@ -1,0 +1,33 @@
+/*
+ * Collects every CarAI under this object at Start and caches their transforms and GameObjects in
+ * arrays indexed like carAI, together with the player's transform, then starts the
+ * DistanceOptimizer coroutine.
+ */
+using UnityEngine;
+
+public partial class CarOptimizer : MonoBehaviour
+{
+    // Optimizes performance
+    private Transform player;
+    private Transform[] children;
+    private GameObject[] childrenGameobjecs;
+    private CarAI[] carAI;
+
+    private void Start()
+    {
+        player = GameManager.instance.playerTransform;
+        carAI = GetComponentsInChildren<CarAI>();
+
+        children = new Transform[carAI.Length];
+
+        childrenGameobjecs = new GameObject[carAI.Length];
+
+        for (int i = 0; i < carAI.Length; i++)
+        {
+            children[i] = carAI[i].transform;
+            childrenGameobjecs[i] = carAI[i].gameObject;
+        }
+
+        StartCoroutine(DistanceOptimizer());
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[RequireComponent(typeof(GUITexture))]
+public class ForcedReset : MonoBehaviour
+{
+
+    void Update()
+    {
+        if (CrossPlatformInputManager.GetButtonDown("ResetObject"))
+        {
+            // Reset the level.
+            Application.LoadLevelAsync(Application.loadedLevelName);
+        }
+    }
+}

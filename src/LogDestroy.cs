@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LogDestroy : MonoBehaviour
+{
+    void OnDisable()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(RCCCarControllerV2))]
+public class Modifications : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RCCAIBrakeZone : MonoBehaviour {
+
+    public float targetSpeed = 50f;
+
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SliderKostil : MonoBehaviour
+{
+    private void Start()
+    {
+        var fillArea = transform.Find("Fill Area");
+        var slider = GetComponent<Slider>();
+
+        slider.onValueChanged.AddListener(val =>
+        {
+            if(val < 0.02)
+                fillArea.gameObject.SetActive(false);
+            else
+                fillArea.gameObject.SetActive(true);
+        });
+    }
+
+    private void OnDisable()
+    {
+        var slider = GetComponent<Slider>();
+        slider.onValueChanged.RemoveAllListeners();
+    }
+}

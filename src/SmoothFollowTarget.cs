@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SmoothFollowTarget : MonoBehaviour
+{
+  public Transform target;
+  public float height = 1f;
+	
+	void Update ()
+  {
+    Vector3 temp = new Vector3(target.position.x, target.position.y * height,target.position.z);
+    transform.position = temp;
+	}
+}
