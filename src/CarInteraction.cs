@@ -44,7 +44,7 @@ public class CarInteraction : MonoBehaviour
         // Waits one frame so that GameManager and its task controller, set up in other components'
         // Start methods, exist before they are read.
         yield return null;
-        if (PlayerData.GameRegime == GameMode.Career)
+        if (PlayerData.GameRegime == GameRegime.Career)
         {
             // The station needs a direct child named Highlight, because Find returns null
             // otherwise and reading gameObject from null throws.

@@ -3,6 +3,7 @@
  * arrays indexed like carAI, together with the player's transform, then starts the
  * DistanceOptimizer coroutine.
  */
+using System.Collections;
 using UnityEngine;
 
 public partial class CarOptimizer : MonoBehaviour
@@ -12,6 +13,7 @@ public partial class CarOptimizer : MonoBehaviour
     private Transform[] children;
     private GameObject[] childrenGameobjecs;
     private CarAI[] carAI;
+    public float optimizeDistance = 150f;
 
     private void Start()
     {
@@ -29,5 +31,19 @@ public partial class CarOptimizer : MonoBehaviour
         }
 
         StartCoroutine(DistanceOptimizer());
+    }
+
+    private IEnumerator DistanceOptimizer()
+    {
+        WaitForSeconds wait = new WaitForSeconds(1f);
+        while (true)
+        {
+            for (int i = 0; i < children.Length; i++)
+            {
+                bool near = Vector3.Distance(children[i].position, player.position) < optimizeDistance;
+                if (childrenGameobjecs[i].activeSelf != near) childrenGameobjecs[i].SetActive(near);
+            }
+            yield return wait;
+        }
     }
 }

@@ -3,7 +3,6 @@
  * to the Upload method of the KUHN component on the linked instrument.
  */
 using UnityEngine;
-using Assets.FarmScripts_manController.cs;
 
 public class UploadArea : MonoBehaviour
 {

@@ -1,0 +1,22 @@
+public enum CarEvents
+{
+    Refilling,
+    Repairing,
+    Garage,
+    Shop,
+    Home,
+    Train,
+    Bakery,
+    Grainary,
+    CantBuyField,
+    Forest,
+    AreaForMixer,
+    FeederArea,
+    MilkStaion,
+    DairyFactory,
+    AreaForPigsUnload,
+    WaterTanksArea,
+    Dealer,
+    WaterShop,
+    PaddockArea
+}

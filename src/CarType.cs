@@ -1,0 +1,7 @@
+public enum CarType
+{
+    Traktor,
+    Harvester,
+    JCB,
+    Fuse
+}

@@ -1,0 +1,6 @@
+public enum EvacuationState
+{
+    Decoupled,
+    Coupled,
+    CargoAttached
+}

@@ -1,0 +1,12 @@
+public enum FieldState
+{
+    none,
+    ReadyToPlow,
+    ReadyToSow,
+    ReadyToWater,
+    ReadyForFertilizer,
+    PlantGrow,
+    ReadyToCutting,
+    PlantGrowingFinish,
+    ReadyToTukMake
+}

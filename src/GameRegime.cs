@@ -1,0 +1,7 @@
+public enum GameRegime
+{
+    Free,
+    Missions,
+    Career = Missions,
+    Campaign = Missions
+}

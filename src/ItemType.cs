@@ -1,0 +1,19 @@
+public enum ItemType
+{
+    Harvest,
+    MakeTuk,
+    FeedBought,
+    MixerToField,
+    FeedToMixer,
+    TukToMixer,
+    MixerToFeeder,
+    TakeMilk,
+    SoldMilk,
+    Refuel,
+    Repaired,
+    DeliveredToHomeStore,
+    PigBought,
+    TukToPaddock,
+    WaterBought,
+    SellPigs
+}

@@ -1,0 +1,6 @@
+public enum Products
+{
+    Pigs,
+    Feed,
+    Water
+}

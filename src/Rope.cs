@@ -1,0 +1,15 @@
+/*
+ * A rope drawn by its LineRenderer.
+ */
+using UnityEngine;
+
+[RequireComponent(typeof(LineRenderer))]
+public class Rope : MonoBehaviour
+{
+    public LineRenderer lr;
+
+    void Awake()
+    {
+        lr = GetComponent<LineRenderer>();
+    }
+}

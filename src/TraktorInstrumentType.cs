@@ -1,0 +1,12 @@
+public enum TraktorInstrumentType
+{
+    None,
+    Harvester,
+    JCB,
+    Mixer,
+    PricepContainer,
+    Scythe,
+    TentPricep,
+    TukMaker,
+    WaterPricep
+}
