@@ -1,0 +1,11 @@
+// The game scene, built in code: Farm.
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneKit;
+
+public static partial class GameScene
+{
+    static void BuildFarm()
+    {
+    }
+}
