@@ -16,6 +16,7 @@ public class CullDistances : MonoBehaviour {
 	void Start () {
 		cameraComponent = GetComponent<Camera>();
 		cameraComponent.layerCullDistances = distances;
+		StartCoroutine(DayTimeCulling());
 	}
 
 

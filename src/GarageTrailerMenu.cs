@@ -34,8 +34,7 @@ public class GarageTrailerMenu : MonoBehaviour {
     private GarageMenu garageCars;
 
     private void Init() {
-        // With a count of 5, the right arrow stops at index 4.
-        _countCar = 5;
+        _countCar = PlayerData.instance.playerTrailers.Length;
         menu = FindObjectOfType<MenuController>();
 
         _buyButton = transform.Find("buy").GetComponent<Button>();
@@ -57,7 +56,7 @@ public class GarageTrailerMenu : MonoBehaviour {
         // once and clicks never fire twice.
         if(_leftButton == null) { Init(); }
 
-        _countCar = 5;
+        _countCar = PlayerData.instance.playerTrailers.Length;
         SetInitialCarNumber();
         SetCurrentCar(_numberCar);
         ShowSelectCar();
@@ -133,7 +132,7 @@ public class GarageTrailerMenu : MonoBehaviour {
         // -1 marks that no trailer is flagged current, and the fallback then selects trailer 0 and
         // flags it.
         _numberCar = -1;
-        for (int i = 0; i < PlayerData.instance.playerTrailers.Length - 1; i++) {
+        for (int i = 0; i < PlayerData.instance.playerTrailers.Length; i++) {
             if (PlayerData.instance.playerTrailers[i].current) {
                 _numberCar = i;
                 break;

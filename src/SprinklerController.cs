@@ -23,6 +23,11 @@ public class SprinklerController : MonoBehaviour
     private void Start()
     {
         colliders = new List<Collider>();
+        sprinklerAnimator = GameObject.Find("UF1801_watering").GetComponent<Animator>();
+        triggerSprinkler = sprinklerAnimator.GetComponent<Collider>();
+        sprinklerButton = GameManager.instance.individualFertilizerGUI.Find("SprinklerButton").GetComponent<Button>();
+        sprinklerButton.onClick.AddListener(SpinklerButtonHandler);
+        GameManager.instance.fieldsController.TrailerUnpluged += TrailerUnplugedHandler;
     }
 
     private void TrailerUnplugedHandler()
@@ -61,6 +66,7 @@ public class SprinklerController : MonoBehaviour
     }
     private void EnableParticles()
     {
+        if (GameManager.instance.fieldsController.currentInstrument == null) return;
         if (!sprinklerAnimator.GetBool(SPRINKLE_ANIM_STATE)) {
             sprinklerButton.image.overrideSprite = workState;
 

@@ -332,7 +332,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Fields(from.GetType(), stop))
             {
-                if (f.IsStatic || f.IsLiteral) continue;
+                if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) continue;
                 if (userRules && !Serialized(f)) continue;
                 f.SetValue(to, CloneValue(f.GetValue(from), map, userRules, depth));
             }

@@ -43,6 +43,7 @@ namespace UnityEngine
             Engine.Reset();
             Time.Reset();
             Input.Reset();
+            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
             PlayerPrefs.Forget();
             ResetLayers();
         }

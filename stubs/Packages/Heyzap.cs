@@ -21,17 +21,9 @@ namespace Heyzap
 
     public static class HZInterstitialAd
     {
-        private static bool fetched;
-
         public static void Fetch()
         {
-            fetched = true;
             Debug.Log("Ads: interstitial fetch");
-        }
-
-        public static bool IsAvailable()
-        {
-            return fetched;
         }
 
         public static void Show()

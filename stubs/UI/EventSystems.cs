@@ -2,9 +2,13 @@
 // interfaces and the event data the host passes to them; no input module sends events by itself.
 namespace UnityEngine.EventSystems
 {
+    public class EventSystem : Behaviour { }
+
     public class PointerEventData
     {
         public Vector2 position;
+
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }

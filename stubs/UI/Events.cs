@@ -10,7 +10,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        private UnityAction calls;
+        [NonSerialized] private UnityAction calls;
 
         public void AddListener(UnityAction call) { calls += call; }
         public void RemoveListener(UnityAction call) { calls -= call; }
@@ -21,7 +21,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0>
     {
-        private UnityAction<T0> calls;
+        [NonSerialized] private UnityAction<T0> calls;
 
         public void AddListener(UnityAction<T0> call) { calls += call; }
         public void RemoveListener(UnityAction<T0> call) { calls -= call; }

@@ -1,0 +1,219 @@
+// Career missions and free-ride tasks (issue 8: J14, J15) on the example's game scene.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MissionsTests : GameTest
+{
+    static GameManager Gm { get { return GameManager.instance; } }
+    static TaskController Tasks { get { return GameManager.instance.taskController; } }
+    static FreeRideTaskController FreeRide { get { return GameManager.instance.freeRideTaskController; } }
+
+    static void Enter(GameObject zone)
+    {
+        zone.SendMessage("OnTriggerEnter", Gm.playerTransform.GetComponent<Collider>());
+    }
+
+    int Ads()
+    {
+        return log.Count(l => l == "Ads: interstitial show");
+    }
+
+    static void LoadLevel(int level, int tutorialCompleted = 1)
+    {
+        PlayerData.GameRegime = GameRegime.Missions;
+        PlayerData.missionLevel = level;
+        Load("game");
+        PlayerData.tutorialCompleted = tutorialCompleted;
+    }
+
+    static GameObject[] Objects(int level)
+    {
+        return Tasks.tasks[level].setObjectsActiveForTask.objects;
+    }
+
+    [Fact]
+    public void ChosenLevelSetsItsTaskTextZoneArrowAndCar()
+    {
+        LoadLevel(11);
+        Task task = Tasks.currentTask;
+        Assert.Equal(ItemType.Repaired, task.actionRequired);
+        Assert.True(Tasks.textManagerCareerRegime.gameObject.activeSelf);
+        Assert.Equal(task.description, Tasks.textManagerCareerRegime.text.text);
+        Assert.Equal(task.position.position, Tasks.transform.position);
+        Assert.Equal(task.radius, Tasks.GetComponent<SphereCollider>().radius);
+        EngineHost.Run(0.1f);
+        Assert.True(Tasks.arrow.gameObject.activeSelf);
+        Vector3 toZone = (Tasks.transform.position - Tasks.arrow.position).normalized;
+        Assert.True(Vector3.Dot(Tasks.arrow.forward, toZone) > 0.4f);
+        Assert.Equal(20f, PlayerData.Durability);
+
+        Enter(Tasks.gameObject);
+        Assert.True(Tasks.correct_zone);
+        Assert.False(Tasks.arrow.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RefuelLevelShowsItsRouteAndEmptiesTheTank()
+    {
+        LoadLevel(GameScene.RefuelLevel);
+        Assert.All(Objects(GameScene.RefuelLevel), go => Assert.True(go.activeSelf));
+        Assert.Equal("Follow the arrow to the gas station\nand refuel", Tasks.textManagerCareerRegime.text.text);
+        EngineHost.Run(0.1f);
+        Assert.Equal(20f, PlayerData.Fuel);
+    }
+
+    [Fact]
+    public void CountReachingTheQuantityEndsTheMissionOnce()
+    {
+        LoadLevel(1);
+        int gold = PlayerData.Gold, ads = Ads();
+        Tasks.IncrementItem(ItemType.Harvest, 9);
+        Assert.False(Tasks.win_screen.gameObject.activeSelf);
+
+        Tasks.IncrementItem(ItemType.Harvest);
+        Assert.True(Tasks.win_screen.gameObject.activeSelf);
+        Assert.Equal("100", Tasks.win_screen.rewardText.text);
+        Assert.Equal(ads + 1, Ads());
+        Assert.Equal(gold + 100, PlayerData.Gold);
+        Assert.Equal(2, PlayerData.highestLevel);
+        Assert.True(AudioManager.instance.soundSource.isPlaying);
+        Assert.All(Gm.carsGUI, g => Assert.False(g.activeSelf));
+        Assert.False(Gm.commonGUI.activeSelf);
+
+        Tasks.IncrementItem(ItemType.Harvest);
+        Assert.Equal(gold + 100, PlayerData.Gold);
+        Assert.Equal(2, PlayerData.highestLevel);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void FinishAndCountTogetherEndTheMissionOnce(bool finishFirst)
+    {
+        LoadLevel(GameScene.RefuelLevel);
+        PlayerData.highestLevel = GameScene.RefuelLevel;
+        int gold = PlayerData.Gold;
+        GameObject finish = Objects(GameScene.RefuelLevel).Single(go => go.GetComponent<FinishMission>() != null);
+        finish.SendMessage("OnTriggerEnter", Tasks.GetComponent<Collider>());
+        Assert.False(Tasks.win_screen.gameObject.activeSelf);
+
+        if (finishFirst) Enter(finish);
+        Tasks.Refueled++;
+        Assert.False(finish.activeSelf);
+        Assert.True(Tasks.win_screen.gameObject.activeSelf);
+        Assert.Equal(gold + Tasks.currentTask.reward, PlayerData.Gold);
+        Assert.Equal(GameScene.RefuelLevel + 1, PlayerData.highestLevel);
+    }
+
+    [Fact]
+    public void CheckpointsPassTheArrowOnAndTheLastHidesIt()
+    {
+        LoadLevel(GameScene.RefuelLevel);
+        Checkpoint first = Objects(GameScene.RefuelLevel)[0].GetComponent<Checkpoint>();
+        Checkpoint last = first.transform.parent.Find("Checkpoint2").GetComponent<Checkpoint>();
+        Assert.False(last.gameObject.activeSelf);
+
+        Enter(first.gameObject);
+        Assert.Equal(last.transform.position, Tasks.transform.position);
+        Assert.True(last.gameObject.activeSelf);
+        Assert.False(first.gameObject.activeSelf);
+        EngineHost.Step();
+        Vector3 toLast = (last.transform.position - Tasks.arrow.position).normalized;
+        Assert.True(Vector3.Dot(Tasks.arrow.forward, toLast) > 0.4f);
+
+        Enter(last.gameObject);
+        Assert.False(Tasks.arrow.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TutorialPagesThroughItsMessagesThenShowsTheMissionText()
+    {
+        LoadLevel(1, 0);
+        TutorialMessages tutorial = Object.FindObjectOfType<TutorialMessages>();
+        Button button = tutorial.GetComponent<Button>();
+        Text text = tutorial.GetComponent<Text>();
+        Assert.Equal(tutorial.messages[0], text.text);
+        Assert.False(Tasks.textManagerCareerRegime.gameObject.activeSelf);
+
+        button.onClick.Invoke();
+        Assert.Equal(tutorial.messages[1], text.text);
+        button.onClick.Invoke();
+        Assert.False(tutorial.gameObject.activeSelf);
+        Assert.Equal(1, PlayerData.tutorialCompleted);
+        Assert.True(Tasks.textManagerCareerRegime.gameObject.activeSelf);
+        Assert.Equal(Tasks.currentTask.description, Tasks.textManagerCareerRegime.text.text);
+    }
+
+    static TaskGiver LoadFreeRide(out GameObject otherGiver, out Transform log)
+    {
+        PlayerData.GameRegime = GameRegime.Free;
+        Load("game");
+        Transform missions = GameObject.Find("Missions").transform;
+        otherGiver = missions.Find("HarvesterTaskGiver").gameObject;
+        log = missions.Find("LoggingTruck/Trailer/Log0");
+        return missions.Find("TraktorTaskGiver").GetComponent<TaskGiver>();
+    }
+
+    [Fact]
+    public void GiverForTheCurrentCarStartsItsTaskAndTheFinishStopsIt()
+    {
+        TaskGiver giver = LoadFreeRide(out GameObject other, out Transform log);
+        Assert.True(giver.activeMarker.activeSelf);
+        Assert.False(other.activeSelf);
+        Assert.False(log.gameObject.activeSelf);
+
+        Enter(giver.gameObject);
+        GameObject finish = giver.task.position.gameObject;
+        Assert.Same(giver.task, FreeRide.CurrentTask);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(giver.task.description, Gm.textManager.text.text);
+        Assert.False(giver.activeMarker.activeSelf);
+        Assert.True(finish.activeSelf);
+        Assert.Equal(finish.transform.position, FreeRide.transform.position);
+        Assert.True(log.gameObject.activeSelf);
+        EngineHost.Step();
+        Assert.True(Tasks.arrow.gameObject.activeSelf);
+        Gm.textManager.button.onClick.Invoke();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Gm.textManager.gameObject.activeSelf);
+
+        Vector3 logPlace = log.localPosition, finishPlace = finish.transform.position;
+        log.localPosition += Vector3.right;
+        finish.transform.position += Vector3.right;
+        int ads = Ads();
+        Enter(finish);
+        Assert.Equal(ads + 1, Ads());
+        EngineHost.Run(0.1f);
+        Assert.Null(FreeRide.CurrentTask);
+        Assert.False(finish.activeSelf);
+        Assert.Equal(finishPlace, finish.transform.position);
+        Assert.False(Tasks.arrow.gameObject.activeSelf);
+        Assert.False(log.gameObject.activeSelf);
+        Assert.Equal(logPlace, log.localPosition);
+        Assert.False(other.activeSelf);
+        Assert.False(giver.activeMarker.activeSelf);
+        Enter(giver.gameObject);
+        Assert.Null(FreeRide.CurrentTask);
+
+        EngineHost.Run(300f);
+        Assert.True(giver.activeMarker.activeSelf);
+        Enter(giver.gameObject);
+        Assert.Same(giver.task, FreeRide.CurrentTask);
+    }
+
+    [Fact]
+    public void LosingStopsTheFreeRideTask()
+    {
+        TaskGiver giver = LoadFreeRide(out GameObject other, out Transform log);
+        Enter(giver.gameObject);
+        Gm.GameOver();
+        EngineHost.Run(0.1f);
+        Assert.True(Tasks.lose_screen.activeSelf);
+        Assert.Null(FreeRide.CurrentTask);
+        Assert.False(giver.task.position.gameObject.activeSelf);
+        Assert.False(Tasks.arrow.gameObject.activeSelf);
+        Assert.True(giver.BlockMission);
+    }
+}
