@@ -38,22 +38,19 @@ public static partial class GameScene
         fp.lookImage = Panel("Look", fp.playerCanvas.transform).GetComponent<Image>();
         Transform fpCamera = Obj("FirstPersonCamera", person, Vector3.up * 1.7f).transform;
 
-        // the harvester's reel and the sprayer's sprinkler
-        var combine = Object.FindObjectOfType<Harvester>() ?? harvester.view.AddComponent<Harvester>();
-        if (!combine.GetComponent<Animator>()) combine.gameObject.AddComponent<Animator>();
-        if (!GameObject.Find("HarvesterInstrument"))
-        {
-            var reel = Obj("HarvesterInstrument", harvester.view.transform, new Vector3(0f, 1f, 4f), typeof(BoxCollider));
-            reel.tag = "Instrument";
-            reel.GetComponent<BoxCollider>().isTrigger = true;
-        }
+        // the harvester's reel (its Harvester and HarvesterInstrument come from the Fields part) and the sprayer's sprinkler
+        harvester.view.AddComponent<Animator>();
         Btn("ReelToWorkStateButton", gm.individualHarvesterGUI);
         var reelController = Add<HarvesterController>("HarvesterController");
         reelController.workState = work;
         reelController.driveState = drive;
-        if (!GameObject.Find("UF1801_watering")) Sprayer();
+        // the sprayer, a trailed implement of no field type whose GUI is the fertilizer one
+        GameObject sprayer = Trailed("UF1801_watering", TraktorInstrumentType.None, new Vector3(-30f, 0f, -8f));
+        sprayer.tag = "Instrument";
+        sprayer.GetComponent<BoxCollider>().isTrigger = true;
+        for (int i = 0; i < 2; i++) Obj("Spray" + i, sprayer.transform, new Vector3(i * 2f - 1f, 1f, -1f), typeof(ParticleSystem));
         Btn("SprinklerButton", gm.individualFertilizerGUI);
-        gm.trailersGUI[(int)TraktorInstrumentType.None] = gm.individualFertilizerGUI.gameObject;  // shown while the sprayer is plugged
+        gm.trailersGUI[(int)TraktorInstrumentType.None] = gm.individualFertilizerGUI.gameObject;
         gm.individualFertilizerGUI.gameObject.SetActive(false);
         var sprinkler = Add<SprinklerController>("SprinklerController");
         sprinkler.workState = work;
@@ -65,7 +62,7 @@ public static partial class GameScene
         cheats.cheatsMenu = Panel("CheatsMenu", cheats.transform);
         cheats.closeCheatsButton = Btn("Close", cheats.cheatsMenu.transform);
         cheats.buttonContainer = Panel("Buttons", cheats.cheatsMenu.transform);
-        cheats.teleportButtons = new[] { new Cheats.TeleportButton { name = "Lake", position = Obj("TeleportLake", null, new Vector3(300f, 1f, 300f)).transform } };
+        cheats.teleportButtons = new[] { new Cheats.TeleportButton { name = "ToLake", position = Obj("TeleportLake", null, new Vector3(300f, 1f, 300f)).transform } };
         Add<ForcedReset>("ForcedReset");
 
         // ads and links
@@ -141,17 +138,5 @@ public static partial class GameScene
         var zone = Obj(name, null, position, typeof(BoxCollider));
         zone.GetComponent<BoxCollider>().isTrigger = true;
         return zone.AddComponent<T>();
-    }
-
-    // the sprayer implement the sprinkler works: an animated body with its spray particles
-    static void Sprayer()
-    {
-        var sprayer = Obj("UF1801_watering", null, new Vector3(-200f, 0f, -200f), typeof(BoxCollider), typeof(Animator), typeof(Rigidbody), typeof(TraktorInstrument));
-        sprayer.tag = "Instrument";
-        sprayer.GetComponent<BoxCollider>().isTrigger = true;
-        sprayer.GetComponent<Rigidbody>().isKinematic = true;
-        Obj("AnitSpaceCollider", sprayer.transform, Vector3.zero, typeof(BoxCollider));
-        for (int i = 0; i < 2; i++) Obj("Spray" + i, sprayer.transform, new Vector3(i * 2f - 1f, 1f, -1f), typeof(ParticleSystem));
-        fieldsController.instrumentTransforms = fieldsController.instrumentTransforms.Concat(new[] { sprayer.transform }).ToArray();
     }
 }

@@ -1,8 +1,9 @@
 // The game scene, built in code: Missions. The career levels in TaskController.tasks by
 // PlayerData.missionLevel (levels start at 1, as the menu's unlocking and the tutorial read them; 0 is a
-// placeholder), one for each task kind TaskController.Init knows, with their zones, the tutorial on the
-// first level and a checkpoint route with a finish on the refuel level; the free-ride task givers, one per
-// car, each with its finish; and the logging truck whose logs the free-ride tasks reset.
+// placeholder), one for each task kind TaskController.Init knows, its zone at the field, implement or
+// station where its item is counted, the tutorial on the first level and a checkpoint route with a finish
+// on the refuel level; the free-ride task givers, one per car, each with its finish; and the logging truck
+// whose logs the free-ride tasks reset.
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -14,34 +15,35 @@ public static partial class GameScene
     static void BuildMissions()
     {
         Transform root = Obj("Missions").transform;
-        Transform Place(string name, float x, float z) => Obj(name, root, new Vector3(x, 0f, z)).transform;
-        Transform field = Place("FieldZone", 150f, 150f), farm = Place("FarmZone", -150f, 150f), shop = Place("ShopZone", -250f, 0f),
-            dairy = Place("DairyZone", -150f, -150f), workshop = Place("WorkshopZone", 150f, -150f), dealer = Place("DealerZone", 0f, 250f),
-            paddock = Place("PaddockZone", -250f, 250f), waterShop = Place("WaterShopZone", 250f, 0f);
+        CarInteraction[] stations = Object.FindObjectsOfType<CarInteraction>();
+        Transform At(CarEvents e) => System.Array.Find(stations, s => s.carStat == e).transform;
+        Transform field = Object.FindObjectOfType<Field>().transform, mixer = Object.FindObjectOfType<KUHN>().transform;
 
-        // the refuel level's route: the first checkpoint passes the arrow to the second, the last hides it
-        Checkpoint first = Add<Checkpoint>("Checkpoint1", root, new Vector3(0f, 0f, -100f));
-        Checkpoint last = Add<Checkpoint>("Checkpoint2", root, new Vector3(100f, 0f, -150f));
+        // the refuel level's route to the gas station: the first checkpoint passes the arrow to the second,
+        // the last hides it; the finish is at the station
+        Vector3 gas = At(CarEvents.Refilling).position;
+        Checkpoint first = Add<Checkpoint>("Checkpoint1", root, gas * 0.5f);
+        Checkpoint last = Add<Checkpoint>("Checkpoint2", root, gas * 0.75f);
         SetField(first, "newTarget", last.transform);
-        GameObject finish = Obj("Finish", root, new Vector3(150f, 0f, -200f), typeof(FinishMission));
+        GameObject finish = Obj("Finish", root, gas, typeof(FinishMission));
         foreach (GameObject go in new[] { first.gameObject, last.gameObject, finish }) go.SetActive(false);
 
         var levels = new (ItemType kind, CarType car, Transform zone, int quantity, string text)[] {
             (ItemType.Harvest, CarType.Harvester, field, 10, "Harvest 10 units of wheat on the field"),
             (ItemType.MakeTuk, CarType.Traktor, field, 5, "Make 5 hay bales with the baler"),
-            (ItemType.FeedBought, CarType.Traktor, shop, 1, "Buy feed at the shop"),
-            (ItemType.FeedToMixer, CarType.JCB, farm, 1, "Load a feed sack into the mixer"),
-            (ItemType.TukToMixer, CarType.JCB, farm, 2, "Load 2 hay bales into the mixer"),
-            (ItemType.MixerToFeeder, CarType.Traktor, farm, 1, "Pour the mixer into the feeders"),
-            (ItemType.MixerToField, CarType.Traktor, field, 1, "Spread the mixer on the field"),
-            (ItemType.TakeMilk, CarType.Traktor, dairy, 1, "Take the milk from the milking station"),
-            (ItemType.SoldMilk, CarType.Traktor, dairy, 1, "Sell the milk at the dairy"),
+            (ItemType.FeedBought, CarType.Traktor, At(CarEvents.Shop), 1, "Buy feed at the shop"),
+            (ItemType.FeedToMixer, CarType.JCB, mixer, 1, "Load a feed sack into the mixer"),
+            (ItemType.TukToMixer, CarType.JCB, mixer, 2, "Load 2 hay bales into the mixer"),
+            (ItemType.MixerToFeeder, CarType.Traktor, At(CarEvents.FeederArea), 1, "Pour the mixer into the feeders"),
+            (ItemType.MixerToField, CarType.Traktor, At(CarEvents.AreaForMixer), 1, "Bring the mixer to its area"),
+            (ItemType.TakeMilk, CarType.Traktor, At(CarEvents.MilkStaion), 1, "Take the milk from the milking station"),
+            (ItemType.SoldMilk, CarType.Traktor, At(CarEvents.DairyFactory), 1, "Sell the milk at the dairy"),
             (ItemType.Refuel, CarType.Traktor, first.transform, 1, "Follow the arrow to the gas station\\nand refuel"),
-            (ItemType.Repaired, CarType.Traktor, workshop, 1, "Repair the tractor at the workshop"),
-            (ItemType.PigBought, CarType.Traktor, dealer, 1, "Buy pigs at the dealer"),
-            (ItemType.TukToPaddock, CarType.JCB, paddock, 1, "Bring a hay bale into the pig pen"),
-            (ItemType.WaterBought, CarType.Traktor, waterShop, 1, "Buy water for the pigs"),
-            (ItemType.SellPigs, CarType.Traktor, dealer, 1, "Sell the pigs at the dealer"),
+            (ItemType.Repaired, CarType.Traktor, At(CarEvents.Repairing), 1, "Repair the tractor at the workshop"),
+            (ItemType.PigBought, CarType.Traktor, At(CarEvents.AreaForPigsUnload), 1, "Buy pigs at the dealer and bring them to the pen"),
+            (ItemType.TukToPaddock, CarType.JCB, Object.FindObjectOfType<Paddock>().transform, 1, "Bring a hay bale into the pig pen"),
+            (ItemType.WaterBought, CarType.Traktor, At(CarEvents.WaterTanksArea), 1, "Buy water and pour it into the tanks"),
+            (ItemType.SellPigs, CarType.Traktor, At(CarEvents.AreaForPigsUnload), 1, "Sell the pigs at the dealer"),
         };
         taskController.tasks = new Task[levels.Length + 1];
         taskController.tasks[0] = NewTask();
@@ -78,7 +80,7 @@ public static partial class GameScene
         truck.loggingTruckLogs = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
-            GameObject log = Obj("Log" + i, truck.trailer, new Vector3(0f, 1f + i, 0f), typeof(BoxCollider), typeof(Rigidbody), typeof(LoggingTruckLog));
+            GameObject log = Obj("TruckLog" + i, truck.trailer, new Vector3(0f, 1f + i, 0f), typeof(BoxCollider), typeof(Rigidbody), typeof(LoggingTruckLog));
             log.SetActive(false);
             truck.loggingTruckLogs[i] = log.transform;
         }

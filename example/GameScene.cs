@@ -63,7 +63,7 @@ public static partial class GameScene
         gm.rccCanvas = Panel("RCCCanvas", hud);
         gm.commonGUI = Panel("CommonGUI", hud);
         gm.carsGUI = new GameObject[4];
-        foreach (CarType t in Enum.GetValues(typeof(CarType))) gm.carsGUI[(int)t] = Panel(t + "GUI", hud, false);
+        foreach (CarType t in Enum.GetValues(typeof(CarType))) gm.carsGUI[(int)t] = Panel(t + "GUI", hud);  // on at Awake (FieldsController reads one); ChooseCar hides them
         gm.trailersGUI = new GameObject[9];
         foreach (TraktorInstrumentType t in Enum.GetValues(typeof(TraktorInstrumentType)))
             if (t != TraktorInstrumentType.None) gm.trailersGUI[(int)t] = Panel(t + "GUI", hud, false);
@@ -115,7 +115,7 @@ public static partial class GameScene
 
         // the controllers GameManager starts; each area fills its own
         taskController = gm.taskController = Add<TaskController>("TaskController");
-        taskController.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        taskController.GetComponent<SphereCollider>().isTrigger = true;
         taskController.arrow = Obj("Arrow", gm.commonGUI.transform).transform;
         taskController.textManager = gm.textManager;
         taskController.textManagerCareerRegime = TextPanel("CareerText");

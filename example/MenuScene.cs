@@ -52,7 +52,7 @@ public static class MenuScene
         menu.lvl_buttons = new Button[9];
         for (int i = 0; i < 9; i++)
         {
-            int lvl = i;
+            int lvl = i + 1;
             Button b = menu.lvl_buttons[i] = Btn("Level" + (i + 1), levels.transform, () => menu.LoadLevel(lvl), () => upgrades.SetActive(true));
             b.interactable = false;
             b.image.sprite = menu.lvl_blocked;

@@ -340,8 +340,8 @@ public class CarInteraction : MonoBehaviour
                         else
                         {
                             // Unloading fills every CowFeeder in the scene to 100 at once and then
-                            // calls UnloadPackage on the feed trailer. An empty trailer only
-                            // triggers a popup.
+                            // calls UnloadPackage on the feed trailer; the milking station then
+                            // starts milking them. An empty trailer only triggers a popup.
                             var cowFeeders = FindObjectsOfType<CowFeeder>();
                             foreach (var cowFeeder in cowFeeders)
                             {
@@ -349,6 +349,7 @@ public class CarInteraction : MonoBehaviour
                             }
 
                             FindObjectOfType<Pricep>().UnloadPackage();
+                            StartCoroutine(FindObjectOfType<MilkStation>().Uploading());
                         }
                     }
 

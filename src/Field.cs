@@ -1,6 +1,6 @@
 /*
  * Lays a grid of crop cells over a field's box collider, grows them in a coroutine and tallies
- * mowing and baling in a serializable FieldInformation record. Start builds a fresh grid or, in
+ * mowing and baling in a serializable FieldInformation record. Awake builds a fresh grid or, in
  * Free mode with a saved record, restores each cell's state and height. A Scythe touching a ripe
  * FieldCell raises CutCells, whose setter spawns cut-grass pickups and advances task counters. A
  * TukMaker touching a pickup raises HarvestedCells, and every fifth one spawns a bale through
@@ -19,7 +19,7 @@ public class Field : MonoBehaviour
 
     public int Raw { get; private set; }
     /// <summary>
-    /// Pass-through to fieldInfo.grownCells; Start sets it to the full cell count, which also calls
+    /// Pass-through to fieldInfo.grownCells; Awake sets it to the full cell count, which also calls
     /// CalculateCurrentState.
     /// </summary>
     public int GrownCells
@@ -171,7 +171,7 @@ public class Field : MonoBehaviour
     public FieldInformation fieldInfo;
     /// <summary>
     /// Spawned cell components, indexed by column along the collider's x and row along its z;
-    /// filled in Start and walked each GrowPlant tick.
+    /// filled in Awake and walked each GrowPlant tick.
     /// </summary>
     public FieldCell[,] fieldCells;
 
@@ -198,8 +198,8 @@ public class Field : MonoBehaviour
     private int fieldCellsLength; // [3,3] = 9
     private int fieldCellsCutThreshold;
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake, so that the grid stands before the first save, which GameManager.Start may make
+    void Awake()
     {
         playerLayer = LayerMask.NameToLayer(PLAYER_TAG);
 
@@ -539,6 +539,7 @@ public class FieldCell : MonoBehaviour
          
             switch (type)
             {
+                case (TraktorInstrumentType.Harvester):
                 case (TraktorInstrumentType.Scythe):
                     // Ripe cells are flattened to height 0 and counted on the owning field; Free
                     // mode sets PlantGrow so GrowPlant regrows from 0, while Campaign sets none,
@@ -548,6 +549,7 @@ public class FieldCell : MonoBehaviour
                         
                         wheatGrass.transform.localScale = new Vector3(1, 0, 1);
                         fieldRef.CutCells++;
+                        GameManager.instance.fieldsController.Harvested();
                         if (PlayerData.GameRegime == GameRegime.Free)
                         {
                             ChangeStateTo(FieldState.PlantGrow);

@@ -290,7 +290,7 @@ public class FieldsController : MonoBehaviour
             if ( Vector3.Dot(GameManager.instance.playerTransform.forward, closestInstrument.transform.forward) > 0.8f)
             {
                 Debug.Log("2");
-                if (GameManager.instance.currentPlayerCarInfo.type == CarType.Harvester)
+                if (GameManager.instance.currentPlayerCarInfo.type != CarType.Harvester)
                 {
                     plugUnplugInstrument.gameObject.SetActive(true);
                 }

@@ -268,7 +268,7 @@ public class KUHN : MonoBehaviour
     {
         Debug.Log("OnTriggerExit");
 
-        if (coll.gameObject.CompareTag("feederArea") && full)
+        if (coll.gameObject.CompareTag("feederArea"))
         {
             _inTrigger = false;
             filling = false;
@@ -292,8 +292,9 @@ public class KUHN : MonoBehaviour
             if (FillingLevel == 0)
             {
                 _count = 0;
-                HayCount = 0;
-                FeedCount = 0;
+                _hayCount = 0;
+                _feedCount = 0;
+                SetCargoLevel();
                 EventCounter.instance.Counter += 1;
                 if (GameManager.instance.taskController)
                 {

@@ -16,7 +16,7 @@ public class LogKostil : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (ce != null && ce.State == EvacuationState.CargoAttached)
+        if (ce != null && ce.State == EvacuationState.Coupled)
         {
             timerForRBEnabling += Time.fixedDeltaTime;
             if (!logsWithRigidbody && timerForRBEnabling > 3)

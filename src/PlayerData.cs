@@ -447,8 +447,9 @@ public class PlayerData : MonoBehaviour
                 
                 fieldInfos = data.fields;
                 
-                if (SceneManager.GetActiveScene().name == "game" && GameRegime == GameRegime.Free)
+                if (SceneManager.GetActiveScene().name == "game" && GameRegime == GameRegime.Free && GameManager.instance != null)
                 {
+                    hay.Clear(); cutGrass.Clear(); feed.Clear(); pigs.Clear();
                     CowFeeder[] feeders = FindObjectsOfType<CowFeeder>();
                     foreach (var feeder in feeders)
                     {

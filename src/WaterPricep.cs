@@ -13,15 +13,11 @@ public class WaterPricep : MonoBehaviour
     public float FillingLevel
     {
         get { return _fillingLevel; }
-        // Every set updates both texts; full becomes true only at exactly 100 and is not cleared
-        // here when the level drops.
+        // Every set updates both texts; full holds only at exactly 100.
         set
         {
             _fillingLevel = value;
-            if(_fillingLevel == 100)
-            {
-                full = true;
-            }
+            full = _fillingLevel == 100;
 
             GameManager.instance.containerWaterPricepText.text = _fillingLevel + "%";
             indicator.text = _fillingLevel + "%";

@@ -42,7 +42,7 @@ public class MenuTests : GameTest
         Click("Upgrades/StartButton");
         Assert.Contains("Ads: interstitial show", log);
         Assert.Equal(GameRegime.Missions, PlayerData.GameRegime);
-        Assert.Equal(2, PlayerData.missionLevel);
+        Assert.Equal(3, PlayerData.missionLevel);
         Assert.True(Active("Loading"));
         EngineHost.Step();
         Assert.Equal("game", EngineHost.ActiveScene);

@@ -1,5 +1,6 @@
 // Career missions and free-ride tasks (issue 8: J14, J15) on the example's game scene.
 using System.Linq;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -52,6 +53,51 @@ public class MissionsTests : GameTest
         Enter(Tasks.gameObject);
         Assert.True(Tasks.correct_zone);
         Assert.False(Tasks.arrow.gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(2, ItemType.MakeTuk, TraktorInstrumentType.TukMaker)]
+    [InlineData(3, ItemType.FeedBought, TraktorInstrumentType.PricepContainer)]
+    [InlineData(4, ItemType.FeedToMixer, TraktorInstrumentType.Mixer)]
+    [InlineData(5, ItemType.TukToMixer, TraktorInstrumentType.None)]
+    [InlineData(6, ItemType.MixerToFeeder, TraktorInstrumentType.Mixer)]
+    [InlineData(7, ItemType.MixerToField, TraktorInstrumentType.Mixer)]
+    [InlineData(8, ItemType.TakeMilk, TraktorInstrumentType.Harvester)]
+    [InlineData(9, ItemType.SoldMilk, TraktorInstrumentType.None)]
+    [InlineData(12, ItemType.PigBought, TraktorInstrumentType.TentPricep)]
+    [InlineData(13, ItemType.TukToPaddock, TraktorInstrumentType.JCB)]
+    [InlineData(14, ItemType.WaterBought, TraktorInstrumentType.WaterPricep)]
+    [InlineData(15, ItemType.SellPigs, TraktorInstrumentType.TentPricep)]
+    public void EachLevelSetsItsKindAndPreparesTheField(int level, ItemType kind, TraktorInstrumentType implement)
+    {
+        LoadLevel(level);
+        EngineHost.Run(0.1f);
+        Assert.Equal(kind, Tasks.currentTask.actionRequired);
+        Assert.Equal(Tasks.currentTask.description, Tasks.textManagerCareerRegime.text.text);
+        Field field = Object.FindObjectOfType<Field>();
+        Assert.Equal(implement, field.fieldRequiresInstrument);
+        FieldState state = kind == ItemType.MixerToField ? FieldState.PlantGrow : FieldState.none;
+        if (implement != TraktorInstrumentType.None)
+            Assert.All(field.fieldCells.Cast<FieldCell>(), c => Assert.Equal(state, c.cellInfo.state));
+    }
+
+    [Fact]
+    public void SellPigsLevelPutsFivePigsInThePen()
+    {
+        LoadLevel(15);
+        Assert.Equal(5, Object.FindObjectOfType<Paddock>().PigsCount);
+        Assert.Equal(5, Object.FindObjectsOfType<Pig>().Length);
+    }
+
+    [Fact]
+    public void BuyingFeedAtTheShopEndsTheFeedLevel()
+    {
+        LoadLevel(3);
+        Gm.SetShop(true);
+        EngineHost.Step();
+        Gm.shop.feedButton.onClick.Invoke();
+        Assert.True(Tasks.win_screen.gameObject.activeSelf);
+        Assert.Equal("300", Tasks.win_screen.rewardText.text);
     }
 
     [Fact]
@@ -152,7 +198,7 @@ public class MissionsTests : GameTest
         Load("game");
         Transform missions = GameObject.Find("Missions").transform;
         otherGiver = missions.Find("HarvesterTaskGiver").gameObject;
-        log = missions.Find("LoggingTruck/Trailer/Log0");
+        log = missions.Find("LoggingTruck/Trailer/TruckLog0");
         return missions.Find("TraktorTaskGiver").GetComponent<TaskGiver>();
     }
 
@@ -197,7 +243,10 @@ public class MissionsTests : GameTest
         Enter(giver.gameObject);
         Assert.Null(FreeRide.CurrentTask);
 
-        EngineHost.Run(300f);
+        Time.timeScale = 100f;
+        EngineHost.Run(2.9f);
+        Assert.False(giver.activeMarker.activeSelf);
+        EngineHost.Run(0.2f);
         Assert.True(giver.activeMarker.activeSelf);
         Enter(giver.gameObject);
         Assert.Same(giver.task, FreeRide.CurrentTask);

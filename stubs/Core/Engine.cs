@@ -180,7 +180,10 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go.components.ToArray()) DestroyComponent(c);
+                // As in Unity, every script's OnDisable/OnDestroy still sees its sibling components.
+                Component[] all = go.components.ToArray();
+                foreach (Component c in all) DestroyComponent(c, false);
+                foreach (Component c in all) c.destroyed = true;
                 go.destroyed = true;
                 Transform p = go.transform.parent;
                 if (p != null) p.children.Remove(go.transform);
@@ -194,7 +197,7 @@ namespace UnityEngine
             }
             else obj.destroyed = true;
         }
-        static void DestroyComponent(Component c)
+        static void DestroyComponent(Component c, bool mark = true)
         {
             if (c.destroyed) return;
             if (c is MonoBehaviour mb)
@@ -205,7 +208,7 @@ namespace UnityEngine
                 if (c.awoken) Call(c, "OnDestroy");
             }
             c.onEnableCalled = false;
-            c.destroyed = true;
+            c.destroyed = mark;
         }
 
         // ---- scenes ----

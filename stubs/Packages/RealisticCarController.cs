@@ -14,13 +14,15 @@ public class RCCCarControllerV2 : MonoBehaviour
     public bool reverseGear;
 }
 
-// A dashboard button; pressing it (a pointer click) reports that the towed car is to be decoupled.
+// A dashboard button; pressing it (a pointer click) decouples the towed car from the car controllers
+// and reports it.
 public class RCCUIDashboardButton : MonoBehaviour, IPointerClickHandler
 {
     public event Action CarDecouple;
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        foreach (RCCCarControllerV2 car in FindObjectsOfType<RCCCarControllerV2>()) car.towCoupled = false;
         if (CarDecouple != null) CarDecouple();
     }
 }
