@@ -65,8 +65,8 @@ public static partial class GameScene
         var box = car.gameObject.AddComponent<BoxCollider>();
         box.center = Vector3.up;
         box.size = new Vector3(2f, 2f, 4f);
-        car.citySpeed = 10f;
-        car.highWaySpeed = 20f;
+        car.citySpeed = 15f;
+        car.highWaySpeed = 25f;
         car.doesActions = true;
         return car;
     }

@@ -46,16 +46,16 @@ public class TrafficTests : GameTest
         Assert.Same(kind, car.transform.parent);
         Assert.InRange(Vector3.Distance(at, Player.position), Bots.min_spawn_radius, Bots.max_spawn_radius);
         Assert.Equal(0f, at.y, 3);
-        Assert.Same(Bots.nodes.OrderBy(n => Vector3.Distance(n.transform.position, at)).First(), start);
+        var nn = Bots.nodes.OrderBy(n => Vector3.Distance(n.transform.position, at)).First();
+        Assert.True(nn == start, "at " + at + " start " + start.name + start.transform.position + " near " + nn.name + " car " + car.transform.position + " nodes " + string.Join(",", Bots.nodes.Select(x => x.name + x.transform.position)) + " t " + Time.time);
+
+        for (int i = 0; i < 250 && car.curNode == start; i++) EngineHost.Step();
+        Assert.Same(start.GetComponent<Waypoint>().possibleNodes[0], car.curNode);
 
         EngineHost.Run(3 * Bots.respawn_cd);
         Assert.True(kind.childCount > 2);   // the pool grew past its ready car
         EngineHost.Run(5 * Bots.respawn_cd);
         Assert.Equal(Bots.max_objects, Bots.GetSpawnedObjects().Count);
-
-        GameObject node = car.curNode;
-        for (int i = 0; i < 1000 && car.curNode == node; i++) EngineHost.Step();
-        Assert.Same(node.GetComponent<Waypoint>().possibleNodes[0], car.curNode);
     }
 
     [Fact]
