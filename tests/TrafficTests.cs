@@ -40,14 +40,13 @@ public class TrafficTests : GameTest
         Transform kind = GameObject.Find("Pool/Car").transform;
         Vector3 at = Vector3.zero;
         GameObject start = null;
-        Bots.OnSpawn += c => { at = c.transform.position; start = c.curNode; };
+        Bots.OnSpawn += c => { if (start == null) { at = c.transform.position; start = c.curNode; } };
         EngineHost.Run(Bots.respawn_cd + 0.05f);
         CarAI car = Bots.GetSpawnedObjects().Single();
         Assert.Same(kind, car.transform.parent);
         Assert.InRange(Vector3.Distance(at, Player.position), Bots.min_spawn_radius, Bots.max_spawn_radius);
         Assert.Equal(0f, at.y, 3);
-        var nn = Bots.nodes.OrderBy(n => Vector3.Distance(n.transform.position, at)).First();
-        Assert.True(nn == start, "at " + at + " start " + start.name + start.transform.position + " near " + nn.name + " car " + car.transform.position + " nodes " + string.Join(",", Bots.nodes.Select(x => x.name + x.transform.position)) + " t " + Time.time);
+        Assert.Same(Bots.nodes.OrderBy(n => Vector3.Distance(n.transform.position, at)).First(), start);
 
         for (int i = 0; i < 250 && car.curNode == start; i++) EngineHost.Step();
         Assert.Same(start.GetComponent<Waypoint>().possibleNodes[0], car.curNode);
