@@ -1,6 +1,5 @@
 // Crop fields, implements and harvest cargo in the game scene (issue 6: J6, J7, J8).
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -192,7 +191,7 @@ public class FieldsTests : GameTest
     static void Restart()
     {
         EngineHost.Reset();
-        typeof(GameTest).GetMethod("RestoreStatics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        RestoreStatics();
     }
 
     [Fact]

@@ -27,7 +27,7 @@ public abstract class GameTest : IDisposable
         Program.Register();
     }
 
-    static void RestoreStatics()
+    protected static void RestoreStatics()
     {
         var fields = typeof(PlayerData).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
