@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static SceneKit;
 
 public static class MenuScene
 {
@@ -17,13 +18,13 @@ public static class MenuScene
         new GameObject("PlayerData", typeof(PlayerData));
         new GameObject("AdController", typeof(myAdController), typeof(GMHZ_Init));
         new GameObject("EventCounter", typeof(EventCounter));
-        GameObject[] cams = cameraNames.Select(n => Obj(n, null, typeof(Camera))).ToArray();
+        GameObject[] cams = cameraNames.Select(n => Obj(n, null, Vector3.zero, typeof(Camera))).ToArray();
         cams[0].tag = "MainCamera";
         foreach (GameObject c in cams.Skip(1)) c.SetActive(false);
         List<GameObject> cars = Models("CarPreviews", "Traktor", "Harvester", "JCB");
         List<GameObject> trailers = Models("TrailerPreviews", "PricepContainer", "Mixer", "WaterPricep", "TentPricep");
 
-        Transform canvas = Obj("Canvas", null, typeof(Canvas), typeof(MenuController)).transform;
+        Transform canvas = Obj("Canvas", null, Vector3.zero, typeof(Canvas), typeof(MenuController)).transform;
         var menu = canvas.GetComponent<MenuController>();
         menu.lvl_opened = new Sprite { name = "lvl_opened" };
         menu.lvl_completed = new Sprite { name = "lvl_completed" };
@@ -57,7 +58,7 @@ public static class MenuScene
             b.interactable = false;
             b.image.sprite = menu.lvl_blocked;
             Txt("Text", b.transform, (i + 1).ToString()).enabled = false;
-            Obj("Lock", b.transform, typeof(Image));
+            Obj("Lock", b.transform, Vector3.zero, typeof(Image));
         }
 
         var up = upgrades.GetComponent<UpgradeController>();
@@ -90,7 +91,7 @@ public static class MenuScene
         g.RightButton = Btn("Right", garage.transform, () => g.ClickButtonArrow(1));
         Button buy = Btn("Buy", garage.transform, g.ClickButtonBuy);
         g.CostText = Txt("Cost", buy.transform);
-        g.CoinSpriteImage = Obj("Coin", Obj("Price", buy.transform).transform, typeof(Image)).GetComponent<Image>();
+        g.CoinSpriteImage = Obj("Coin", Obj("Price", buy.transform).transform, Vector3.zero, typeof(Image)).GetComponent<Image>();
         g.cheatButton = Btn("Cheat", garage.transform, g.ClickButtonCheat).gameObject;
         Btn("Upgrades", garage.transform, () => garage.SetActive(false), () => upgrades.SetActive(true));
         Btn("Trailers", garage.transform, () => garage.SetActive(false), () => trailerGarage.SetActive(true));
@@ -105,7 +106,7 @@ public static class MenuScene
         t.EngineText = Txt("Engine", trailerGarage.transform);
         t.BreaksText = Txt("Breaks", trailerGarage.transform);
         t.TiresText = Txt("Tires", trailerGarage.transform);
-        t.CoinSpriteImage = Obj("Coin", trailerGarage.transform, typeof(Image)).GetComponent<Image>();
+        t.CoinSpriteImage = Obj("Coin", trailerGarage.transform, Vector3.zero, typeof(Image)).GetComponent<Image>();
         foreach (string n in new[] { "buy", "Left", "Right", "cheat" }) Btn(n, trailerGarage.transform);
         Btn("EarnButton", Obj("TopMenu", trailerGarage.transform).transform);
         Btn("Back", trailerGarage.transform, () => trailerGarage.SetActive(false), () => garage.SetActive(true));
@@ -113,32 +114,18 @@ public static class MenuScene
         t.KList = new List<float> { 10, 20, 30, 40 };
     }
 
-    static GameObject Obj(string name, Transform parent, params Type[] comps)
-    {
-        var go = new GameObject(name, comps);
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static GameObject Panel(string name, Transform parent, params Type[] comps)
     {
-        GameObject go = Obj(name, parent, comps);
+        GameObject go = Obj(name, parent, Vector3.zero, comps);
         go.SetActive(false);
         return go;
     }
 
     static Button Btn(string name, Transform parent, params UnityAction[] calls)
     {
-        var b = Obj(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+        var b = Obj(name, parent, Vector3.zero, typeof(Image), typeof(Button)).GetComponent<Button>();
         foreach (UnityAction call in calls) b.onClick.AddListener(call);
         return b;
-    }
-
-    static Text Txt(string name, Transform parent, string text = "")
-    {
-        var t = Obj(name, parent, typeof(Text)).GetComponent<Text>();
-        t.text = text;
-        return t;
     }
 
     static List<GameObject> Models(string holder, params string[] names)
