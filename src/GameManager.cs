@@ -84,7 +84,13 @@ public class GameManager : MonoBehaviour
             });
         }
 
+        // LoadData restores the saved world; the cars and trailers bought, upgraded or chosen since (in
+        // the menu, which writes no save file) are the running game's and stay.
+        PlayerCar[] playerCars = PlayerData.instance.playerCars;
+        PlayerTrailer[] playerTrailers = PlayerData.instance.playerTrailers;
         PlayerData.instance.LoadData();
+        PlayerData.instance.playerCars = playerCars;
+        PlayerData.instance.playerTrailers = playerTrailers;
         PlayerCar current = PlayerData.instance.GetCurrentCar();
         ChooseCar(current != null ? current.type : PlayerData.instance.playerCars[0].type);
 

@@ -152,6 +152,9 @@ public class GarageMenu : MonoBehaviour {
 					rccCanvas.SetActive (true); // === включаем отображение графического управления на экран
 				}
 				GameManager.instance.ChooseCar (playerCurrentCar.type);
+				if (GameManager.instance.garageButton != null) {
+					GameManager.instance.garageButton.gameObject.SetActive (true);
+				}
 				if (CameraGameObject) {
 					CameraGameObject.SetActive (false);
 				}

@@ -182,6 +182,8 @@ public class PlayerData : MonoBehaviour
         {
             gold = PlayerPrefs.GetInt("GoldCurrent");
             LoadBinaryFile();
+            highestLevel = Math.Max(highestLevel, PlayerPrefs.GetInt("HighestLevel"));
+            tutorialCompleted = Math.Max(tutorialCompleted, PlayerPrefs.GetInt("TutorialCompleted"));
         }
     }
 
@@ -237,6 +239,8 @@ public class PlayerData : MonoBehaviour
     public void SaveData()
     {
         PlayerPrefs.SetInt("GoldCurrent", gold);
+        PlayerPrefs.SetInt("HighestLevel", highestLevel);
+        PlayerPrefs.SetInt("TutorialCompleted", tutorialCompleted);
 
         PlayerPrefs.Save();
         if (SceneManager.GetActiveScene().name == "game" && GameRegime == GameRegime.Free)
@@ -259,10 +263,12 @@ public class PlayerData : MonoBehaviour
     public void ClearData()
     {
         PlayerPrefs.DeleteAll();
+        File.Delete(Application.persistentDataPath + savePath);
         Initialize();
     }
     void SaveToBinaryFile()
     {
+        PlayerPrefs.SetInt("saveExist", 1);
         using (var file = File.Create(Application.persistentDataPath + savePath))
         {
             var formatter = new BinaryFormatter();
@@ -553,7 +559,7 @@ public class PlayerData : MonoBehaviour
             Debug.Log("777777777777");
             Initialize();
 
-            if (SceneManager.GetActiveScene().name == "game" && GameRegime == GameRegime.Free)
+            if (SceneManager.GetActiveScene().name == "game" && GameRegime == GameRegime.Free && GameManager.instance != null)
             {
                 SaveToBinaryFile();
             }

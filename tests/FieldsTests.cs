@@ -187,13 +187,6 @@ public class FieldsTests : GameTest
         EngineHost.Quit();
     }
 
-    // the program's next start: fresh world and statics, same save folder
-    static void Restart()
-    {
-        EngineHost.Reset();
-        RestoreStatics();
-    }
-
     [Fact]
     public void TheFreeWorldIsSavedOnQuitAndComesBackOnTheNextStart()
     {

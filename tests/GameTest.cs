@@ -36,6 +36,13 @@ public abstract class GameTest : IDisposable
         else foreach (var s in statics) s.Key.SetValue(null, s.Value);
     }
 
+    /// <summary>The program's next start: fresh world and statics, same save folder.</summary>
+    protected static void Restart()
+    {
+        EngineHost.Reset();
+        RestoreStatics();
+    }
+
     void OnLog(string condition, string stackTrace, LogType type)
     {
         log.Add(condition);

@@ -62,25 +62,73 @@ public class MenuTests : GameTest
         Assert.True(Active("ChooseGameMode"));
     }
 
+    void StartFreeGame() { OpenGarage(); Click("Garage/Buy"); EngineHost.Step(); }
+    string SaveFile { get { return Application.persistentDataPath + "/playerDatav0_2.dat"; } }
+
     [Fact]
     public void LoadGameShownOnlyWithASave_NewGameClearsProgress()
     {
-        PlayerPrefs.SetInt("saveExist", 1);
-        Click("ChooseGameMode/Free");
-        Assert.True(Active("NewGameOrLoad/LoadGame"));
-        PlayerPrefs.DeleteKey("saveExist");
         Click("ChooseGameMode/Free");
         Assert.False(Active("NewGameOrLoad/LoadGame"));
+        StartFreeGame();
+        PlayerData.highestLevel = 5;
+        EngineHost.Quit();
+        Restart();
+        Open();
+        Click("ChooseGameMode/Free");
+        Assert.True(Active("NewGameOrLoad/LoadGame"));
+        Assert.Equal(5, PlayerData.highestLevel);
 
         PlayerData.Gold = 99;
-        PlayerData.highestLevel = 5;
         PlayerData.instance.playerCars[0].engineUpgrade = 4;
-        PlayerData.instance.SaveData();
         Click("NewGameOrLoad/NewGame");
+        EngineHost.Step();
         Assert.Equal(1500, PlayerData.Gold);
         Assert.Equal(1, PlayerData.highestLevel);
         Assert.Equal(1, PlayerData.instance.playerCars[0].engineUpgrade);
         Assert.True(Active("Garage"));
+        Assert.False(System.IO.File.Exists(SaveFile));
+        Click("Garage/Buy");
+        EngineHost.Step();
+        Assert.Equal(1, PlayerData.highestLevel);
+    }
+
+    [Fact]
+    public void GameStartedAfterAMenuRunStartsItsCarAndSavesItsWorld()
+    {
+        Click("Next");
+        Click("ChooseSteering/Steering0");
+        EngineHost.Quit();
+        Restart();
+        Load("game");
+        Assert.NotNull(GameManager.instance.playerCar);
+        Assert.NotEmpty(Object.FindObjectsOfType<CarAI>());
+        Assert.True(new System.IO.FileInfo(SaveFile).Length > 0);
+    }
+
+    [Fact]
+    public void MenuUpgradesAndTheChosenCarReachTheGame_GarageOpensAgain()
+    {
+        OpenGarage();
+        Click("Garage/Upgrades");
+        Click("Upgrades/EngineButton");
+        Click("Upgrades/GarageButton");
+        Click("Garage/Right");
+        Click("Garage/Buy");
+        EngineHost.Step();
+        GameManager gm = GameManager.instance;
+        Assert.Equal(CarType.Harvester, gm.playerCar.type);
+        Assert.Equal(2, PlayerData.instance.GetCarOfType(CarType.Traktor).engineUpgrade);
+        Assert.Equal(500, PlayerData.Gold);
+
+        for (int i = 0; i < 2; i++)
+        {
+            gm.garageButton.onClick.Invoke();
+            EngineHost.Step();
+            Assert.True(gm.garageMenu.gameObject.activeSelf);
+            gm.garageMenu.transform.Find("Buy").GetComponent<Button>().onClick.Invoke();
+            Assert.True(gm.garageButton.gameObject.activeSelf);
+        }
     }
 
     [Fact]
