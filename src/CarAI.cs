@@ -45,6 +45,7 @@ public class CarAI : MonoBehaviour
     public void Init()
     {
         curNode = FindStartNode();
+        waitForMove = playerCloseToCar = false;
 
         UpdateSpeeds(true);
 

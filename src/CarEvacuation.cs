@@ -31,6 +31,7 @@ public class CarEvacuation : MonoBehaviour
         State = newState;
         if (State == EvacuationState.Decoupled)
         {
+            CancelInvoke("SetRigidbody");
             rb.isKinematic = false;
             halo.SetActive(false);
         }

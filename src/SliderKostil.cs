@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class SliderKostil : MonoBehaviour
 {
-    private void Start()
+    private void OnEnable()
     {
         var fillArea = transform.Find("Fill Area");
         var slider = GetComponent<Slider>();

@@ -17,6 +17,7 @@ public class TakeScreenshot : MonoBehaviour {
 				// otherwise use that filename
 				screenshotFilename = "screenshot" + screenshotCount + ".png";
 			} while (System.IO.File.Exists( screenshotFilename ) );
+			Application.CaptureScreenshot( screenshotFilename );
 		}
 	}
 }

@@ -12,7 +12,8 @@ public class URLButton : MonoBehaviour {
 
     void SetCompanyName() {
 
-        switch (bundle.Length >= 15 ? bundle.Substring(0, 15) : bundle) {
+        int dot = bundle.IndexOf('.', bundle.IndexOf('.') + 1);
+        switch (dot < 0 ? bundle : bundle.Substring(0, dot)) {
 
             case "com.evrotro":
                 companyName = "Northwind+Interactive";

@@ -21,7 +21,7 @@ public class EffectsTests : GameTest
     static Collider Body(string name, string tag = "Untagged") { return new GameObject(name, typeof(BoxCollider)) { tag = tag }.GetComponent<Collider>(); }
 
     [Fact]
-    public void J18_LightsCycle_HornPlaysWhileHeld_WheelHides_FuelFillDropsNearEmpty()
+    public void J18_LightsCycle_HornPlaysWhileHeld_WheelHides_FuelFillDropsNearEmptyAfterTheGarage()
     {
         Load("game");
         Light[] lights = Get<HeadLights>("HeadLights").lights;
@@ -44,6 +44,8 @@ public class EffectsTests : GameTest
         Get<HideSteeringWheel>("SteeringWheel").SetActive();
         Assert.True(Get<Image>("SteeringWheel").enabled);
         var slider = Get<Slider>("FuelSlider");
+        Click("GarageButton");   // the garage hides the controls' canvas, its GO shows it again
+        Click("Buy");
         foreach (float v in new[] { 0.01f, 0.5f })
         {
             slider.value = v;
@@ -212,24 +214,23 @@ public class EffectsTests : GameTest
     }
 
     [Fact]
-    public void LinksOpenTheStoreAndPublisher_F9PicksTheNextFreeScreenshotName()
+    public void LinksOpenTheStoreAndPublisher_F9TakesTheNextFreeScreenshot()
     {
         string id = Application.identifier, cwd = Directory.GetCurrentDirectory();
         try
         {
-            Application.identifier = "com.zalteza";
+            Application.identifier = "com.renvezo.tractorfarm";
             Load("game");
             foreach (string b in new[] { "FreeGames", "RateUs", "Site" }) Click(b);
-            Assert.Contains("Application.OpenURL: market://search?q=pub:Fabrikam+Apps", log);
-            Assert.Equal(2, log.Count(m => m == "Application.OpenURL: market://details?id=com.zalteza"));
+            Assert.Contains("Application.OpenURL: market://search?q=pub:Tailspin+Labs", log);
+            Assert.Equal(2, log.Count(m => m == "Application.OpenURL: market://details?id=com.renvezo.tractorfarm"));
             Directory.SetCurrentDirectory(Application.persistentDataPath);
             File.WriteAllText("screenshot1.png", "");
-            var count = typeof(TakeScreenshot).GetField("screenshotCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             for (int n = 2; n <= 3; n++)
             {
                 Input.PressKey("f9");
                 EngineHost.Step();
-                Assert.Equal(n, count.GetValue(UnityEngine.Object.FindObjectOfType<TakeScreenshot>()));
+                Assert.Equal(0x89, File.ReadAllBytes("screenshot" + n + ".png")[0]);   // a PNG
             }
         }
         finally { Application.identifier = id; Directory.SetCurrentDirectory(cwd); }

@@ -33,6 +33,14 @@ public class TrafficTests : GameTest
         return tow;
     }
 
+    static CarAI OneCar()   // one car alone on the road, put on its way to node 0 as it spawns
+    {
+        Bots.max_objects = 1;
+        Bots.OnSpawn += c => { c.transform.position = new Vector3(0f, 0f, 20f); c.transform.rotation = Quaternion.identity; c.curNode = Node(0); };
+        EngineHost.Run(Bots.respawn_cd + 1.1f);
+        return Bots.GetSpawnedObjects().Single();
+    }
+
     [Fact]
     public void PooledCarsSpawnAroundThePlayerAndDriveTheirWaypoints()
     {
@@ -78,10 +86,7 @@ public class TrafficTests : GameTest
     public void TrafficCarStopsForThePlayerOtherCarsAndRedLightsThenRestarts()
     {
         Load("game");
-        Bots.max_objects = 1;   // one car alone on the road, put on its way to node 0 as it spawns
-        Bots.OnSpawn += c => { c.transform.position = new Vector3(0f, 0f, 20f); c.transform.rotation = Quaternion.identity; c.curNode = Node(0); };
-        EngineHost.Run(Bots.respawn_cd + 1.1f);
-        CarAI car = Bots.GetSpawnedObjects().Single();
+        CarAI car = OneCar();
         Assert.Equal(car.citySpeed, car.speed);
 
         // the player's car ahead, then its trigger around the car
@@ -119,6 +124,32 @@ public class TrafficTests : GameTest
             EngineHost.Run(2.1f);
             Assert.True(car.speed > 0f);
         }
+    }
+
+    [Fact]
+    public void CarPooledWhileWaitingToRestartDrivesAndRestartsWhenSpawnedAgain()
+    {
+        Load("game");
+        CarAI car = OneCar();
+        int spawns = 0;
+        Bots.OnSpawn += c => spawns++;
+        Player.position = car.transform.position + car.transform.forward * 7f;
+        EngineHost.Step();
+        Player.position = new Vector3(-20f, 0f, 0f);
+        EngineHost.Step();   // waiting to restart, the player's trigger around it
+        car.SendMessage("OnTriggerEnter", Body("Traktor"));
+        Player.position = new Vector3(0f, 0f, 200f);   // the player leaves: the car is pooled and spawned again
+        EngineHost.Run(1.5f);
+        Assert.True(spawns == 1 && Bots.GetSpawnedObjects().Single() == car);
+        Player.position = new Vector3(-20f, 0f, 0f);
+        Vector3 at = car.transform.position;
+        EngineHost.Step();
+        Assert.NotEqual(at, car.transform.position);
+        Player.position = car.transform.position + car.transform.forward * 7f;
+        EngineHost.Step();
+        Player.position = new Vector3(-20f, 0f, 0f);
+        EngineHost.Run(2.1f);
+        Assert.Equal(car.citySpeed, car.speed);
     }
 
     [Fact]
@@ -168,7 +199,7 @@ public class TrafficTests : GameTest
         tow.towTipRight.SendMessage("OnTriggerExit", car.GetComponent<Collider>());
         rcc.towOn = true;
         EngineHost.Run(3.1f);
-        Assert.False(tow.attachCar.interactable);   // one tip only
+        Assert.False(tow.attachCar.interactable || car.GetComponent<Rigidbody>().isKinematic);   // one tip only; freed within 2 s of coupling, still dynamic
     }
 
     [Fact]
