@@ -36,6 +36,7 @@ public static partial class GameScene
         // the implements, parked behind the tractor
         GameObject scythe = Trailed("Scythe", TraktorInstrumentType.Scythe, new Vector3(0f, 0f, -8f));
         scythe.tag = "Instrument";
+        scythe.AddComponent<Harvester>().ass = Obj("Ass", scythe.transform, new Vector3(0f, 0f, -3f)).transform;  // where the cut grass falls
         GameObject baler = Trailed("TukMaker", TraktorInstrumentType.TukMaker, new Vector3(-15f, 0f, -8f));
         baler.tag = "Instrument";
         baler.AddComponent<TukMaker>().ass = Obj("Ass", baler.transform, new Vector3(0f, 0f, -3f)).transform;
@@ -47,8 +48,7 @@ public static partial class GameScene
         SetField(cargo, "upperLevel", Obj("UpperLevel", containerTrailer.transform, new Vector3(0f, 2f, 0f)).transform);
         SetField(cargo, "currentLevel", Obj("CargoLevel", containerTrailer.transform, new Vector3(0f, 0.5f, 0f)).transform);
 
-        // the harvester: where its cut grass falls, its reel instrument and the tube that fills a container
-        harvester.view.AddComponent<Harvester>().ass = Obj("Ass", harvester.view.transform, new Vector3(0f, 0f, -5f)).transform;
+        // the harvester: its reel instrument and the tube that fills a container
         GameObject reel = Obj("HarvesterInstrument", harvester.view.transform, new Vector3(0f, 1f, 4f), typeof(BoxCollider), typeof(Animator), typeof(TraktorInstrument));
         reel.tag = "Instrument";
         reel.GetComponent<BoxCollider>().isTrigger = true;

@@ -4,6 +4,7 @@
 // station where its item is counted, the tutorial on the first level and a checkpoint route with a finish
 // on the refuel level; the free-ride task givers, one per car, each with its finish; and the logging truck
 // whose logs the free-ride tasks reset.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -11,6 +12,43 @@ using static SceneKit;
 public static partial class GameScene
 {
     public const int RefuelLevel = 10;
+
+    /// <summary>The career levels by number (0 is a placeholder): their kind, car, quantity and text. Harvest
+    /// is only on level 2, where the crop grows, and one field gives one; the kinds that can be won on any
+    /// level fill the later ones with larger quantities. The menu's level buttons choose these cars.</summary>
+    public static readonly (ItemType kind, CarType car, int quantity, string text)[] Levels = {
+        (ItemType.Harvest, CarType.Traktor, 0, ""),
+        (ItemType.MakeTuk, CarType.Traktor, 1, "Plug the baler and make a hay bale from the cut grass"),
+        (ItemType.Harvest, CarType.Harvester, 1, "Harvest the wheat field with the harvester"),
+        (ItemType.FeedBought, CarType.Traktor, 1, "Buy feed at the shop"),
+        (ItemType.FeedToMixer, CarType.JCB, 1, "Load the feed sack into the mixer"),
+        (ItemType.TukToMixer, CarType.JCB, 2, "Load 2 hay bales into the mixer"),
+        (ItemType.MixerToFeeder, CarType.Traktor, 1, "Pour the mixer into the feeders"),
+        (ItemType.MixerToField, CarType.Traktor, 1, "Bring the mixer to its area"),
+        (ItemType.TakeMilk, CarType.Traktor, 1, "Take the milk from the milking station"),
+        (ItemType.SoldMilk, CarType.Traktor, 1, "Sell the milk at the dairy"),
+        (ItemType.Refuel, CarType.Traktor, 1, "Follow the arrow to the gas station\\nand refuel"),
+        (ItemType.Repaired, CarType.Traktor, 1, "Repair the tractor at the workshop"),
+        (ItemType.PigBought, CarType.Traktor, 1, "Buy pigs at the dealer and bring them to the pen"),
+        (ItemType.TukToPaddock, CarType.JCB, 1, "Bring a hay bale into the pig pen"),
+        (ItemType.WaterBought, CarType.Traktor, 1, "Pour the water into the tanks"),
+        (ItemType.SellPigs, CarType.Traktor, 1, "Take the pigs from the pen to the dealer"),
+        (ItemType.MakeTuk, CarType.Traktor, 2, "Make 2 hay bales with the baler"),
+        (ItemType.FeedBought, CarType.Traktor, 2, "Buy feed twice: unload it at the feeders between"),
+        (ItemType.MixerToField, CarType.Traktor, 2, "Bring the mixer to its area 2 times"),
+        (ItemType.PigBought, CarType.Traktor, 2, "Bring 4 bought pigs to the pen 2 times"),
+        (ItemType.TukToPaddock, CarType.JCB, 2, "Bring 2 hay bales into the pig pen"),
+        (ItemType.SellPigs, CarType.Traktor, 2, "Fetch pigs from the pen 2 times"),
+        (ItemType.MakeTuk, CarType.Traktor, 3, "Make 3 hay bales with the baler"),
+        (ItemType.FeedBought, CarType.Traktor, 3, "Buy feed 3 times"),
+        (ItemType.MixerToField, CarType.Traktor, 3, "Bring the mixer to its area 3 times"),
+        (ItemType.PigBought, CarType.Traktor, 3, "Bring 4 bought pigs to the pen 3 times"),
+        (ItemType.TukToPaddock, CarType.JCB, 3, "Bring 3 hay bales into the pig pen"),
+        (ItemType.SellPigs, CarType.Traktor, 3, "Fetch pigs from the pen 3 times"),
+        (ItemType.MakeTuk, CarType.Traktor, 4, "Make 4 hay bales with the baler"),
+        (ItemType.MixerToField, CarType.Traktor, 4, "Bring the mixer to its area 4 times"),
+        (ItemType.TukToPaddock, CarType.JCB, 5, "Bring 5 hay bales into the pig pen"),
+    };
 
     static void BuildMissions()
     {
@@ -28,33 +66,27 @@ public static partial class GameScene
         GameObject finish = Obj("Finish", root, gas, typeof(FinishMission));
         foreach (GameObject go in new[] { first.gameObject, last.gameObject, finish }) go.SetActive(false);
 
-        var levels = new (ItemType kind, CarType car, Transform zone, int quantity, string text)[] {
-            (ItemType.Harvest, CarType.Harvester, field, 10, "Harvest 10 units of wheat on the field"),
-            (ItemType.MakeTuk, CarType.Traktor, field, 5, "Make 5 hay bales with the baler"),
-            (ItemType.FeedBought, CarType.Traktor, At(CarEvents.Shop), 1, "Buy feed at the shop"),
-            (ItemType.FeedToMixer, CarType.JCB, mixer, 1, "Load a feed sack into the mixer"),
-            (ItemType.TukToMixer, CarType.JCB, mixer, 2, "Load 2 hay bales into the mixer"),
-            (ItemType.MixerToFeeder, CarType.Traktor, At(CarEvents.FeederArea), 1, "Pour the mixer into the feeders"),
-            (ItemType.MixerToField, CarType.Traktor, At(CarEvents.AreaForMixer), 1, "Bring the mixer to its area"),
-            (ItemType.TakeMilk, CarType.Traktor, At(CarEvents.MilkStaion), 1, "Take the milk from the milking station"),
-            (ItemType.SoldMilk, CarType.Traktor, At(CarEvents.DairyFactory), 1, "Sell the milk at the dairy"),
-            (ItemType.Refuel, CarType.Traktor, first.transform, 1, "Follow the arrow to the gas station\\nand refuel"),
-            (ItemType.Repaired, CarType.Traktor, At(CarEvents.Repairing), 1, "Repair the tractor at the workshop"),
-            (ItemType.PigBought, CarType.Traktor, At(CarEvents.AreaForPigsUnload), 1, "Buy pigs at the dealer and bring them to the pen"),
-            (ItemType.TukToPaddock, CarType.JCB, Object.FindObjectOfType<Paddock>().transform, 1, "Bring a hay bale into the pig pen"),
-            (ItemType.WaterBought, CarType.Traktor, At(CarEvents.WaterTanksArea), 1, "Buy water and pour it into the tanks"),
-            (ItemType.SellPigs, CarType.Traktor, At(CarEvents.AreaForPigsUnload), 1, "Sell the pigs at the dealer"),
+        var zones = new System.Collections.Generic.Dictionary<ItemType, Transform> {
+            { ItemType.Harvest, field }, { ItemType.MakeTuk, field }, { ItemType.FeedBought, At(CarEvents.Shop) },
+            { ItemType.FeedToMixer, mixer }, { ItemType.TukToMixer, mixer }, { ItemType.MixerToFeeder, At(CarEvents.FeederArea) },
+            { ItemType.MixerToField, At(CarEvents.AreaForMixer) }, { ItemType.TakeMilk, At(CarEvents.MilkStaion) },
+            { ItemType.SoldMilk, At(CarEvents.DairyFactory) }, { ItemType.Refuel, first.transform },
+            { ItemType.Repaired, At(CarEvents.Repairing) }, { ItemType.PigBought, At(CarEvents.AreaForPigsUnload) },
+            { ItemType.TukToPaddock, Object.FindObjectOfType<Paddock>().transform }, { ItemType.WaterBought, At(CarEvents.WaterTanksArea) },
+            { ItemType.SellPigs, At(CarEvents.AreaForPigsUnload) },
         };
-        taskController.tasks = new Task[levels.Length + 1];
+        taskController.tasks = new Task[Levels.Length];
         taskController.tasks[0] = NewTask();
-        for (int i = 0; i < levels.Length; i++)
+        for (int i = 1; i < Levels.Length; i++)
         {
-            Task t = taskController.tasks[i + 1] = NewTask();
-            (t.actionRequired, t.carType, t.position, t.quantityActionRequired, t.description) = levels[i];
+            Task t = taskController.tasks[i] = NewTask();
+            (t.actionRequired, t.carType, t.quantityActionRequired, t.description) = Levels[i];
+            t.position = zones[t.actionRequired];
             t.radius = 10f;
-            t.reward = 100 * (i + 1);
+            t.reward = 100 * i;
+            t.setObjectsActiveForTask.objects = LevelObjects(root, i, t.actionRequired, t.quantityActionRequired);
         }
-        taskController.tasks[1].setObjectsActiveForTask.objects = new[] { Tutorial() };
+        taskController.tasks[1].setObjectsActiveForTask.objects = taskController.tasks[1].setObjectsActiveForTask.objects.Append(Tutorial()).ToArray();
         taskController.tasks[RefuelLevel].setObjectsActiveForTask.objects = new[] { first.gameObject, finish };
 
         // free ride: a task giver for each car, its marker, and the finish its task shows while it runs
@@ -84,6 +116,41 @@ public static partial class GameScene
             log.SetActive(false);
             truck.loggingTruckLogs[i] = log.transform;
         }
+    }
+
+    /// <summary>What a level's task brings out: cut grass for the baler (five a bale), the bales and the
+    /// feed sack that the loader carries to the mixer or the pen.</summary>
+    static GameObject[] LevelObjects(Transform root, int level, ItemType kind, int quantity)
+    {
+        Transform at = Obj("Level" + level, root).transform;
+        GameObject Put(GameObject prefab, Vector3 position)
+        {
+            GameObject go = Object.Instantiate(prefab, position, Quaternion.identity, at);
+            go.SetActive(false);
+            return go;
+        }
+        Field field = Object.FindObjectOfType<Field>();
+        Vector3 mixer = Object.FindObjectOfType<KUHN>().transform.position, pen = Object.FindObjectOfType<Paddock>().transform.position;
+        switch (kind)
+        {
+            case ItemType.MakeTuk:
+                return Enumerable.Range(0, 5 * quantity).Select(k =>
+                {
+                    GameObject grass = Put(gm.cutGrass, field.transform.position + new Vector3(k % 10 * 2f - 9f, 0f, -15f - k / 10 * 2f));
+                    var cell = grass.GetComponent<FieldCell>();
+                    cell.cellInfo.state = FieldState.ReadyToTukMake;
+                    cell.fieldRef = field;
+                    cell.cutGrass.SetActive(true);
+                    return grass;
+                }).ToArray();
+            case ItemType.TukToMixer:
+                return Enumerable.Range(0, quantity).Select(k => Put(gm.hay, mixer + new Vector3(-6f, 0f, 3f * k))).ToArray();
+            case ItemType.FeedToMixer:
+                return new[] { Put(gm.feedPackage, mixer + new Vector3(6f, 0f, 0f)) };
+            case ItemType.TukToPaddock:
+                return Enumerable.Range(0, quantity).Select(k => Put(gm.hay, pen + new Vector3(20f, 0f, 3f * k))).ToArray();
+        }
+        return new GameObject[0];
     }
 
     /// <summary>A task as a scene file holds it: its object sets are there, empty.</summary>

@@ -50,11 +50,13 @@ public static class MenuScene
         Btn("Missions", mode.transform, menu.SetGameRegimeMissions, () => levels.SetActive(true), () => menu.OnSceneChonsen("game"));
         Btn("NewGame", newOrLoad.transform, menu.ClearData, () => garage.SetActive(true));
         Btn("LoadGame", newOrLoad.transform, () => garage.SetActive(true));
-        menu.lvl_buttons = new Button[9];
-        for (int i = 0; i < 9; i++)
+        // a button for each career level up to 30, the highest that CompleteMission opens
+        menu.lvl_buttons = new Button[GameScene.Levels.Length - 1];
+        for (int i = 0; i < menu.lvl_buttons.Length; i++)
         {
             int lvl = i + 1;
-            Button b = menu.lvl_buttons[i] = Btn("Level" + (i + 1), levels.transform, () => menu.LoadLevel(lvl), () => upgrades.SetActive(true));
+            string car = GameScene.Levels[lvl].car.ToString();
+            Button b = menu.lvl_buttons[i] = Btn("Level" + (i + 1), levels.transform, () => menu.LoadLevel(lvl), () => menu.SetCarType(car), () => upgrades.SetActive(true));
             b.interactable = false;
             b.image.sprite = menu.lvl_blocked;
             Txt("Text", b.transform, (i + 1).ToString()).enabled = false;

@@ -102,7 +102,7 @@ public class FieldsTests : GameTest
     public void InMissionsOnlyTheImplementTheFieldNeedsIsHighlighted()
     {
         PlayerData.GameRegime = GameRegime.Missions;
-        PlayerData.missionLevel = 2;
+        PlayerData.missionLevel = 1;
         Load("game");
         Assert.Equal(ItemType.MakeTuk, GameManager.instance.taskController.currentTask.actionRequired);
         EngineHost.Run(0.1f);

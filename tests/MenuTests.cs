@@ -256,10 +256,10 @@ public class MenuTests : GameTest
     [Fact]
     public void MissionUpgradesShowTheMissionCarCameraAndStart()
     {
+        PlayerData.highestLevel = 2;
         Click("ChooseGameMode/Missions");
-        menu.SetCarType("Harvester");
         PlayerData.instance.playerCars[1].brakeUpgrade = 3;
-        Click("Levels/Level1");
+        Click("Levels/Level2"); // the harvest level's car
         var up = Object.FindObjectOfType<UpgradeController>();
         Assert.True(up.loggingCamera.activeSelf && up.missionButton.activeSelf && up.startButton.activeSelf);
         Assert.False(up.mainCamera.activeSelf || up.garageCamera.activeSelf || up.garageButton.activeSelf);

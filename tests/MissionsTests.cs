@@ -34,6 +34,64 @@ public class MissionsTests : GameTest
         return Tasks.tasks[level].setObjectsActiveForTask.objects;
     }
 
+    static void Click(string path)
+    {
+        Object.FindObjectOfType<MenuController>().transform.Find(path).GetComponent<Button>().onClick.Invoke();
+    }
+
+    // in the menu: Missions, the level's button, then start
+    static void StartLevel(int level)
+    {
+        Click("ChooseGameMode/Missions");
+        Assert.True(Object.FindObjectOfType<MenuController>().lvl_buttons[level - 1].interactable);
+        Click("Levels/Level" + level);
+        Click("Upgrades/StartButton");
+        EngineHost.Step();
+    }
+
+    static void Touch(Component target, GameObject other)
+    {
+        target.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+    }
+
+    void AssertWon(int level)
+    {
+        Assert.True(Tasks.win_screen.gameObject.activeSelf);
+        Assert.Equal((100 * level).ToString(), Tasks.win_screen.rewardText.text);
+        Assert.Equal(level + 1, PlayerData.highestLevel);
+    }
+
+    [Fact]
+    public void Levels1And2PlayedFromTheMenuAreWon_TheOpenedLevelStaysOpenAfterARestart()
+    {
+        Load("menu");
+        StartLevel(1);
+        TutorialMessages tutorial = Object.FindObjectOfType<TutorialMessages>();
+        while (tutorial.gameObject.activeSelf) tutorial.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(Tasks.currentTask.description, Tasks.textManagerCareerRegime.text.text);
+        EngineHost.Run(0.1f);
+        GameObject baler = GameObject.Find("TukMaker");
+        Gm.playerTransform.position = baler.transform.position + Vector3.forward * 6f;
+        Gm.fieldsController.plugUnplugInstrument.onClick.Invoke();
+        foreach (GameObject grass in Objects(1).Where(g => g.GetComponent<FieldCell>() != null))
+            Touch(grass.GetComponent<FieldCell>(), baler);
+        AssertWon(1);
+
+        EngineHost.Quit();
+        Restart();
+        Load("menu");
+        Assert.Equal(1, PlayerData.tutorialCompleted);
+        StartLevel(2);
+        Gm.garageButton.onClick.Invoke();
+        EngineHost.Step();
+        Gm.garageMenu.RightButton.onClick.Invoke();
+        Gm.garageMenu.transform.Find("Buy").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Run(14f); // the crop ripens
+        GameObject reel = GameObject.Find("HarvesterInstrument");
+        foreach (FieldCell cell in Object.FindObjectOfType<Field>().fieldCells) Touch(cell, reel);
+        AssertWon(2);
+    }
+
     [Fact]
     public void ChosenLevelSetsItsTaskTextZoneArrowAndCar()
     {
@@ -56,7 +114,6 @@ public class MissionsTests : GameTest
     }
 
     [Theory]
-    [InlineData(2, ItemType.MakeTuk, TraktorInstrumentType.TukMaker)]
     [InlineData(3, ItemType.FeedBought, TraktorInstrumentType.PricepContainer)]
     [InlineData(4, ItemType.FeedToMixer, TraktorInstrumentType.Mixer)]
     [InlineData(5, ItemType.TukToMixer, TraktorInstrumentType.None)]
@@ -113,24 +170,28 @@ public class MissionsTests : GameTest
     [Fact]
     public void CountReachingTheQuantityEndsTheMissionOnce()
     {
-        LoadLevel(1);
+        const int level = 18; // the mixer to its area, twice
+        LoadLevel(level);
+        PlayerData.highestLevel = level;
         int gold = PlayerData.Gold, ads = Ads();
-        Tasks.IncrementItem(ItemType.Harvest, 9);
+        Gm.playerTransform.position = GameObject.Find("Mixer").transform.position + Vector3.forward * 5f;
+        Gm.fieldsController.plugUnplugInstrument.onClick.Invoke();
+        GameObject area = Object.FindObjectsOfType<CarInteraction>().Single(s => s.carStat == CarEvents.AreaForMixer).gameObject;
+        void Visit() { Enter(area); area.SendMessage("OnTriggerExit", Gm.playerTransform.GetComponent<Collider>()); }
+        Visit();
         Assert.False(Tasks.win_screen.gameObject.activeSelf);
 
-        Tasks.IncrementItem(ItemType.Harvest);
-        Assert.True(Tasks.win_screen.gameObject.activeSelf);
-        Assert.Equal("100", Tasks.win_screen.rewardText.text);
+        Visit();
+        AssertWon(level);
         Assert.Equal(ads + 1, Ads());
-        Assert.Equal(gold + 100, PlayerData.Gold);
-        Assert.Equal(2, PlayerData.highestLevel);
+        Assert.Equal(gold + 100 * level, PlayerData.Gold);
         Assert.True(AudioManager.instance.soundSource.isPlaying);
         Assert.All(Gm.carsGUI, g => Assert.False(g.activeSelf));
         Assert.False(Gm.commonGUI.activeSelf);
 
-        Tasks.IncrementItem(ItemType.Harvest);
-        Assert.Equal(gold + 100, PlayerData.Gold);
-        Assert.Equal(2, PlayerData.highestLevel);
+        Visit();
+        Assert.Equal(gold + 100 * level, PlayerData.Gold);
+        Assert.Equal(level + 1, PlayerData.highestLevel);
     }
 
     [Theory]
