@@ -1,9 +1,9 @@
-// The game scene, built in code: Missions. The career levels in TaskController.tasks by
+// The game scene, built in code: Missions. The 30 career levels in TaskController.tasks by
 // PlayerData.missionLevel (levels start at 1, as the menu's unlocking and the tutorial read them; 0 is a
-// placeholder), one for each task kind TaskController.Init knows, its zone at the field, implement or
-// station where its item is counted, the tutorial on the first level and a checkpoint route with a finish
-// on the refuel level; the free-ride task givers, one per car, each with its finish; and the logging truck
-// whose logs the free-ride tasks reset.
+// placeholder), each of a task kind TaskController.Init knows, its zone at the field, implement or station
+// where its item is counted, and what its task brings out (cut grass, bales, a feed sack); the tutorial on
+// the first level and a checkpoint route with a finish on the refuel level; the free-ride task givers, one
+// per car, each with its finish; and the logging truck whose logs the free-ride tasks reset.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
