@@ -341,7 +341,8 @@ public class CarInteraction : MonoBehaviour
                         {
                             // Unloading fills every CowFeeder in the scene to 100 at once and then
                             // calls UnloadPackage on the feed trailer; the milking station then
-                            // starts milking them. An empty trailer only triggers a popup.
+                            // starts milking them unless it is full or already filling. An empty
+                            // trailer only triggers a popup.
                             var cowFeeders = FindObjectsOfType<CowFeeder>();
                             foreach (var cowFeeder in cowFeeders)
                             {
@@ -349,7 +350,8 @@ public class CarInteraction : MonoBehaviour
                             }
 
                             FindObjectOfType<Pricep>().UnloadPackage();
-                            StartCoroutine(FindObjectOfType<MilkStation>().Uploading());
+                            if (!FindObjectOfType<MilkStation>().full && !FindObjectOfType<MilkStation>().filling)
+                                StartCoroutine(FindObjectOfType<MilkStation>().Uploading());
                         }
                     }
 

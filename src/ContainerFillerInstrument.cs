@@ -35,9 +35,10 @@ public class ContainerFillerInstrument : MonoBehaviour // for harvester
             if (!locker)
             {
                 locker = true;
-                // Each unit is taken from the harvested wheat with -1 and added to the container,
-                // whose setter refuses amounts above its maximum.
-                GameManager.instance.fieldsController.Harvested(Agriculture.Wheat, -1);
+                // Each unit is taken from the harvested wheat with -1 only when the container has
+                // room, and added to the container, whose setter refuses amounts above its maximum.
+                if (container.ContainerCapacity < container.MaxCapacity)
+                    GameManager.instance.fieldsController.Harvested(Agriculture.Wheat, -1);
                 container.ContainerCapacity += 1;
                 StartCoroutine(UnlockCoroutine());
 

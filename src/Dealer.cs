@@ -24,6 +24,7 @@ public class Dealer : MonoBehaviour
         {
             gameObject.SetActive(false);
 
+            GameManager.instance.rccCanvas.SetActive(true);
             GameManager.instance.Play();
         });
 

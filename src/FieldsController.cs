@@ -211,6 +211,7 @@ public class FieldsController : MonoBehaviour
                 }
             }
             currentInstrument = null;
+            type = TraktorInstrumentType.None;
             GameManager.instance.SetOffTrailersGUI();
             _currentTrailer = null;
             plugUnplugInstrument.gameObject.SetActive(false);

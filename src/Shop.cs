@@ -19,6 +19,7 @@ public class Shop : MonoBehaviour
         homeButton.onClick.AddListener(() =>
         {
             gameObject.SetActive(false);
+            GameManager.instance.rccCanvas.SetActive(true);
             GameManager.instance.Play();
         });
 

@@ -24,6 +24,7 @@ public class WaterShop : MonoBehaviour
         homeButton.onClick.AddListener(delegate
         {
             gameObject.SetActive(false);
+            GameManager.instance.rccCanvas.SetActive(true);
             GameManager.instance.Play();
         });
         waterButton.onClick.AddListener(BuyWater);

@@ -149,6 +149,41 @@ public class FarmTests : GameTest
     }
 
     [Fact]
+    public void FeedDeliveredAgainWhileTheMilkingStationFillsOrIsFullLeavesItsMilkingAsItWas()
+    {
+        Load("game");
+        var milk = One<MilkStation>();
+        BuyFeed();
+        Visit(CarEvents.FeederArea);
+        BuyFeed();
+        Visit(CarEvents.FeederArea); // still filling
+        EngineHost.Run(22f);
+        Assert.Equal(50f, milk.FillingLevel);
+        EngineHost.Run(28f);
+        BuyFeed();
+        Visit(CarEvents.FeederArea); // full
+        EngineHost.Run(10f);
+        Visit(CarEvents.MilkStaion, One<MilkTruck>().GetComponent<Collider>());
+        Assert.Equal(("100", "0%"), (Gm.containerMilkTruckText.text, milk.indicator.text));
+    }
+
+    [Fact]
+    public void EachShopsHomeButtonGivesTheDrivingControlsBack()
+    {
+        Load("game");
+        foreach (var (type, e, shop) in new (TraktorInstrumentType, CarEvents, Component)[] { (TraktorInstrumentType.PricepContainer, CarEvents.Shop, Gm.shop),
+            (TraktorInstrumentType.TentPricep, CarEvents.Dealer, Gm.dealer), (TraktorInstrumentType.WaterPricep, CarEvents.WaterShop, Gm.waterShop) })
+        {
+            Plug(type);
+            Enter(e);
+            Assert.False(Gm.rccCanvas.activeSelf);
+            Click(shop, "homeButton");
+            Assert.Equal((false, true, 1f), (shop.gameObject.activeSelf, Gm.rccCanvas.activeSelf, Time.timeScale));
+            Leave(e);
+        }
+    }
+
+    [Fact]
     public void PigsBoughtTwoForFiftyGoToThePenComeBackButTwoAndSellForFiftyEach()
     {
         Load("game");

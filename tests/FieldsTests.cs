@@ -99,6 +99,17 @@ public class FieldsTests : GameTest
     }
 
     [Fact]
+    public void AnUnpluggedScytheNoLongerCutsTheField()
+    {
+        Load("game");
+        EngineHost.Run(12f);
+        PlugAt("Scythe");
+        Fields.plugUnplugInstrument.onClick.Invoke();
+        Cut(Cells, "Scythe");
+        Assert.All(Cells, c => Assert.Equal(FieldState.ReadyToCutting, c.cellInfo.state));
+    }
+
+    [Fact]
     public void InMissionsOnlyTheImplementTheFieldNeedsIsHighlighted()
     {
         PlayerData.GameRegime = GameRegime.Missions;
@@ -149,7 +160,7 @@ public class FieldsTests : GameTest
         Assert.Equal(9, GameManager.instance.currentPlayerCarInfo.Capacity);
         EngineHost.Run(0.32f);
         Touch(filler, trailer, "OnTriggerStay");
-        Assert.Equal(1, cargo.ContainerCapacity);               // full: refused with a floating popup
+        Assert.Equal((1, 9), (cargo.ContainerCapacity, GameManager.instance.currentPlayerCarInfo.Capacity)); // full: refused with a floating popup, the harvester keeps its unit
         Assert.Equal("Trailer is full!", Object.FindObjectOfType<InGamePopup>().text.text);
         Touch(filler, trailer, "OnTriggerExit");
         Assert.False(filler.particles.isPlaying);
