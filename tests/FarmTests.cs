@@ -314,9 +314,16 @@ public class FarmTests : GameTest
         pig.state = Pig.State.Walk;
         pig.timethink = 10000;
         Vector3 start = pig.transform.position;
-        EngineHost.Run(10f);
+        float farthest = 0f;
+        bool passedAWaypoint = false;
+        for (int i = 0; i < 500; i++) // 10 s; its route is a loop, so where it ends is left to chance
+        {
+            EngineHost.Step();
+            farthest = Mathf.Max(farthest, Vector3.Distance(start, pig.transform.position));
+            passedAWaypoint |= pig.nextWayPoint > 0;
+        }
         Assert.True(pig.GetComponent<Animator>().GetBool("walk"));
-        Assert.True(Vector3.Distance(start, pig.transform.position) > 5f && pig.nextWayPoint > 0);
+        Assert.True(farthest > 5f && passedAWaypoint);
     }
 
     [Fact]
