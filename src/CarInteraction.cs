@@ -350,8 +350,9 @@ public class CarInteraction : MonoBehaviour
                             }
 
                             FindObjectOfType<Pricep>().UnloadPackage();
-                            if (!FindObjectOfType<MilkStation>().full && !FindObjectOfType<MilkStation>().filling)
-                                StartCoroutine(FindObjectOfType<MilkStation>().Uploading());
+                            var milkStation = FindObjectOfType<MilkStation>();
+                            if (!milkStation.full && !milkStation.filling)
+                                StartCoroutine(milkStation.Uploading());
                         }
                     }
 
