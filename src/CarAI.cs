@@ -223,7 +223,7 @@ public class CarAI : MonoBehaviour
 	{
         int cycles = 10;
         possibleNodes = curNode.GetComponent<Waypoint>().possibleNodes;
-        if (dontBackTrack && possibleNodes.Length == 0)
+        if (possibleNodes.Length == 0)
         {
             gameObject.SetActive(false);
             return preNode;
@@ -268,8 +268,11 @@ public class CarAI : MonoBehaviour
     {
         speed = 0.0f;
         // Integer Random.Range excludes the upper bound, so the pause lasts 3 to 11 whole seconds;
-        // afterwards speed becomes 2 rather than defSpeed.
+        // waitForMove keeps MoveCar from ending it early, and afterwards speed becomes 2 rather
+        // than defSpeed.
+        waitForMove = true;
         yield return new WaitForSeconds(Random.Range(3, 12));
+        waitForMove = false;
         speed = 2.0f;
     }
 

@@ -121,9 +121,21 @@ public class TrafficTests : GameTest
             EngineHost.Step();
             Assert.Equal(0f, car.speed);
             Assert.Same(Node(n + 1), car.curNode);
-            EngineHost.Run(2.1f);
+            EngineHost.Run(2.9f);   // the pause lasts 3 to 11 s
+            Assert.Equal(0f, car.speed);
+            for (int i = 0; i < 410 && car.speed == 0f; i++) EngineHost.Step();
             Assert.True(car.speed > 0f);
+            EngineHost.Run(2.1f);
+            Assert.Equal(car.citySpeed, car.speed);
         }
+
+        // a node with no linked nodes: the car leaves the road
+        GameObject end = new GameObject("DeadEnd", typeof(Waypoint));
+        end.GetComponent<Waypoint>().possibleNodes = new GameObject[0];
+        end.transform.position = car.transform.position + Vector3.right;
+        car.curNode = end;
+        EngineHost.Step();
+        Assert.False(car.gameObject.activeSelf);
     }
 
     [Fact]
