@@ -105,7 +105,7 @@ public static partial class GameScene
 
         Trigger<BreakableObject>("Fence", new Vector3(80f, 0f, 0f)).destrucitonForce = 500f;
         Transform trees = Obj("Trees", null, new Vector3(80f, 0f, 40f)).transform;
-        foreach (string n in new[] { "Tree", "Stump" }) Obj(n, trees, Vector3.zero, typeof(BoxCollider)).tag = "Tree";
+        foreach (string n in new[] { "Tree", "Stump", "Branch" }) Obj(n, trees, Vector3.zero, typeof(BoxCollider)).tag = "Tree";
         var breaker = Trigger<ObjectBreaker>("WinchHand", new Vector3(80f, 1f, 40f));
         breaker.winchButtonClose = Btn("WinchClose", gui);
         var forest = Add<TreesKostil>("Forest", null, new Vector3(100f, 0f, 40f));

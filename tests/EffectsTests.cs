@@ -322,7 +322,8 @@ public class EffectsTests : GameTest
         Send("WinchHand", tree);
         Send("WinchHand", tree);
         Assert.Equal(1, closed);
-        Assert.True(tree.GetComponent<Rigidbody>().mass == 2000f && Go("Stump").transform.parent == tree.transform && Gm.treeBreak.isPlaying);
+        Assert.True(tree.GetComponent<Rigidbody>().mass == 2000f && Gm.treeBreak.isPlaying);
+        Assert.All(new[] { "Stump", "Branch" }, n => Assert.Same(tree.transform, Go(n).transform.parent));   // every sibling
         EngineHost.Run(5.1f);
         Assert.True(tree.GetComponent<Rigidbody>() == null && tree.GetComponent<Collider>() == null);
 
