@@ -1,7 +1,7 @@
 /*
  * The first time a collider tagged "Breaker" enters its trigger, a static object becomes a falling
- * physics body. It is pushed with an impulse of destrucitonForce along the breaker's normalized
- * world position, and blocked stops a second Rigidbody from being added.
+ * physics body. It is pushed with an impulse of destrucitonForce away from the breaker, and
+ * blocked stops a second Rigidbody from being added.
  */
 using UnityEngine;
 
@@ -25,7 +25,7 @@ public class BreakableObject : MonoBehaviour
             rb.angularDrag = 5;
             rb.isKinematic = false;
             rb.useGravity = true;
-            rb.AddForce(other.gameObject.transform.position.normalized * destrucitonForce, ForceMode.Impulse);
+            rb.AddForce((transform.position - other.gameObject.transform.position).normalized * destrucitonForce, ForceMode.Impulse);
         }
     }
 }

@@ -68,6 +68,7 @@ public class CarEvacuation : MonoBehaviour
     public void DamageBlocker()
     {
         block = true;
+        CancelInvoke("DeactivateBlock");
         Invoke("DeactivateBlock", 5);
     }
     

@@ -12,8 +12,8 @@ public class OpenCloseBarrier : MonoBehaviour
     {
         if(other.tag == "Player")
         {
-            StopCoroutine(CloseBarrier());
-            StartCoroutine(OpenBarrier());
+            StopCoroutine("CloseBarrier");
+            StartCoroutine("OpenBarrier");
         }
     }
 
@@ -26,8 +26,8 @@ public class OpenCloseBarrier : MonoBehaviour
     {
         if(other.tag == "Player")
         {
-            StopCoroutine(OpenBarrier());
-            StartCoroutine(CloseBarrier());
+            StopCoroutine("OpenBarrier");
+            StartCoroutine("CloseBarrier");
         }
     }
 

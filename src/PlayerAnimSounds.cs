@@ -13,6 +13,7 @@ public class PlayerAnimSounds : MonoBehaviour
     {
         AudioManager.instance.StopSoundClip();
         AudioManager.instance.PlaySoundClip(sound: "hydraulic", true);
+        StopAllCoroutines();
         StartCoroutine(StopHydraulicCr(1f));
     }
 
@@ -20,6 +21,7 @@ public class PlayerAnimSounds : MonoBehaviour
     {
         AudioManager.instance.StopSoundClip();
         AudioManager.instance.PlaySoundClip(sound: "hydraulic", true);
+        StopAllCoroutines();
         StartCoroutine(StopHydraulicCr(10f));
     }
 

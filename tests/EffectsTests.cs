@@ -314,7 +314,7 @@ public class EffectsTests : GameTest
         Send("Fence", blade);
         Send("Fence", blade);
         Assert.Single(Go("Fence").GetComponents<Rigidbody>());
-        Assert.Equal(new Vector3(3f, 0f, 4f), Get<Rigidbody>("Fence").velocity);   // 500 along the breaker's direction, 100 kg
+        Assert.True(Get<Rigidbody>("Fence").velocity == (Go("Fence").transform.position - blade.transform.position).normalized * 5f);   // 500 away from the breaker, 100 kg
 
         int closed = 0;
         Get<Button>("WinchClose").onClick.AddListener(() => closed++);
