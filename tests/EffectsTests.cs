@@ -314,7 +314,7 @@ public class EffectsTests : GameTest
         Send("Fence", blade);
         Send("Fence", blade);
         Assert.Single(Go("Fence").GetComponents<Rigidbody>());
-        Assert.Equal(new Vector3(3f, 0f, 4f), Get<Rigidbody>("Fence").velocity);   // 500 along the breaker's direction, 100 kg
+        Assert.True(Get<Rigidbody>("Fence").velocity == (Go("Fence").transform.position - blade.transform.position).normalized * 5f);   // 500 away from the breaker, 100 kg
 
         int closed = 0;
         Get<Button>("WinchClose").onClick.AddListener(() => closed++);
@@ -322,7 +322,8 @@ public class EffectsTests : GameTest
         Send("WinchHand", tree);
         Send("WinchHand", tree);
         Assert.Equal(1, closed);
-        Assert.True(tree.GetComponent<Rigidbody>().mass == 2000f && Go("Stump").transform.parent == tree.transform && Gm.treeBreak.isPlaying);
+        Assert.True(tree.GetComponent<Rigidbody>().mass == 2000f && Gm.treeBreak.isPlaying);
+        Assert.All(new[] { "Stump", "Branch" }, n => Assert.Same(tree.transform, Go(n).transform.parent));   // every sibling
         EngineHost.Run(5.1f);
         Assert.True(tree.GetComponent<Rigidbody>() == null && tree.GetComponent<Collider>() == null);
 
