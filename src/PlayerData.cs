@@ -255,7 +255,7 @@ public class PlayerData : MonoBehaviour
 
     public void SetSteeringType(int type)
     {
-        steeringType = PlayerPrefs.GetInt("SteeringType", 0);
+        steeringType = type;
         instance.SaveData();
     }
 
@@ -269,7 +269,7 @@ public class PlayerData : MonoBehaviour
     void SaveToBinaryFile()
     {
         PlayerPrefs.SetInt("saveExist", 1);
-        using (var file = File.Create(Application.persistentDataPath + savePath))
+        using (var file = new MemoryStream())
         {
             var formatter = new BinaryFormatter();
             Debug.Log("<b>File saved at: </b>" + Application.persistentDataPath + savePath);
@@ -428,6 +428,7 @@ public class PlayerData : MonoBehaviour
             }
 
             formatter.Serialize(file, data);
+            File.WriteAllBytes(Application.persistentDataPath + savePath, file.ToArray());
         }
     }
 
