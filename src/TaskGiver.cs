@@ -46,6 +46,8 @@ public class TaskGiver : MonoBehaviour {
         if (chooseRandomly){
             int rnd = Random.Range (0, randomMissionContainer.Length);
             task = randomMissionContainer [rnd];
+            initialObjectPositions = System.Array.ConvertAll(task.setObjectsActiveForTask.objects, o => o.transform.position);
+            initialObjectQuaternions = System.Array.ConvertAll(task.setObjectsActiveForTask.objects, o => o.transform.rotation);
         }
     }
     
