@@ -180,7 +180,7 @@ public class UpgradeController : MonoBehaviour
     /// </summary>
     public void UpgradeEngine()
     {
-        if (plCar.engineUpgrade <= PlayerData.EngineUpgrade.Count)
+        if (plCar.engineUpgrade < PlayerData.EngineUpgrade.Count)
         {
             int cost = PlayerData.EngineUpgrade[plCar.engineUpgrade];
             if (cost <= PlayerData.Gold)
@@ -200,7 +200,7 @@ public class UpgradeController : MonoBehaviour
     /// </summary>
     public void UpgradeBreaks()
     {
-        if (plCar.brakeUpgrade <= PlayerData.BreaksUpgrade.Count)
+        if (plCar.brakeUpgrade < PlayerData.BreaksUpgrade.Count)
         {
             int cost = PlayerData.BreaksUpgrade[plCar.brakeUpgrade];
             if (cost <= PlayerData.Gold)
@@ -218,7 +218,7 @@ public class UpgradeController : MonoBehaviour
     /// </summary>
     public void UpgradeSteering()
     {
-        if (plCar.steerUpgrade <= PlayerData.SteerUpgrade.Count)
+        if (plCar.steerUpgrade < PlayerData.SteerUpgrade.Count)
         {
             int cost = PlayerData.SteerUpgrade[plCar.steerUpgrade];
             if (cost <= PlayerData.Gold)

@@ -294,6 +294,9 @@ public class MenuTests : GameTest
         Click("Upgrades/SteerButton");
         Assert.Equal(13000, PlayerData.Gold);
         Assert.False(On("Upgrades/SteerButton"));
+        Click("Upgrades/SteerButton"); // pressed again when maxed: nothing is bought
+        Assert.Equal((13000, 11), (PlayerData.Gold, PlayerData.instance.playerCars[0].steerUpgrade));
+        Assert.Equal(13000, PlayerPrefs.GetInt("GoldCurrent"));
         Assert.True(On("Upgrades/EngineButton"));
     }
 }
