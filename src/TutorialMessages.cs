@@ -36,7 +36,7 @@ public class TutorialMessages : MonoBehaviour
 
     void NextMessage ()
     {
-        if (messageIndex < messages.Length - 1) {
+        if (messageIndex < messages.Length) {
             text.text = messages[messageIndex++];
         }
         else {
@@ -47,7 +47,7 @@ public class TutorialMessages : MonoBehaviour
 
     void NextMessage2()
     {
-        if (messageIndex < tutMessages.Length - 1) {
+        if (messageIndex < tutMessages.Length) {
             TutorialMessage mess = tutMessages[messageIndex];
             text.text = mess.message;
             if (mess.enableArrow) {

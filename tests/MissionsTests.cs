@@ -247,6 +247,9 @@ public class MissionsTests : GameTest
         button.onClick.Invoke();
         Assert.Equal(tutorial.messages[1], text.text);
         button.onClick.Invoke();
+        Assert.Equal(tutorial.messages[2], text.text); // the last message is shown too
+        Assert.True(tutorial.gameObject.activeSelf);
+        button.onClick.Invoke();
         Assert.False(tutorial.gameObject.activeSelf);
         Assert.Equal(1, PlayerData.tutorialCompleted);
         Assert.True(Tasks.textManagerCareerRegime.gameObject.activeSelf);
