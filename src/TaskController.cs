@@ -478,11 +478,11 @@ public class TaskController : MonoBehaviour {
     }
 
     public void UseArrow() {
-        StartCoroutine(SetUpArrow());
+        StartCoroutine("SetUpArrow");
     }
 
     public void StopUseArrow() {
-        StopCoroutine(SetUpArrow());
+        StopCoroutine("SetUpArrow");
     }
 
     IEnumerator SetUpArrow() {

@@ -295,6 +295,8 @@ public class MissionsTests : GameTest
         int ads = Ads();
         Enter(finish);
         Assert.Equal(ads + 1, Ads());
+        EngineHost.Step();
+        Assert.False(Tasks.arrow.gameObject.activeSelf); // the arrow's routine is stopped with the task
         EngineHost.Run(0.1f);
         Assert.Null(FreeRide.CurrentTask);
         Assert.False(finish.activeSelf);
