@@ -3,12 +3,14 @@ using UnityEngine.UI;
 
 public class SliderKostil : MonoBehaviour
 {
+    private UnityEngine.Events.UnityAction<float> hideFillArea;
+
     private void OnEnable()
     {
         var fillArea = transform.Find("Fill Area");
         var slider = GetComponent<Slider>();
 
-        slider.onValueChanged.AddListener(val =>
+        slider.onValueChanged.AddListener(hideFillArea = val =>
         {
             if(val < 0.02)
                 fillArea.gameObject.SetActive(false);
@@ -20,6 +22,6 @@ public class SliderKostil : MonoBehaviour
     private void OnDisable()
     {
         var slider = GetComponent<Slider>();
-        slider.onValueChanged.RemoveAllListeners();
+        slider.onValueChanged.RemoveListener(hideFillArea);
     }
 }

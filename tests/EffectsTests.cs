@@ -44,6 +44,8 @@ public class EffectsTests : GameTest
         Get<HideSteeringWheel>("SteeringWheel").SetActive();
         Assert.True(Get<Image>("SteeringWheel").enabled);
         var slider = Get<Slider>("FuelSlider");
+        int heard = 0;           // another component's listener on the same slider
+        slider.onValueChanged.AddListener(v => heard++);
         Click("GarageButton");   // the garage hides the controls' canvas, its GO shows it again
         Click("Buy");
         foreach (float v in new[] { 0.01f, 0.5f })
@@ -51,6 +53,7 @@ public class EffectsTests : GameTest
             slider.value = v;
             Assert.Equal(v > 0.02f, slider.transform.Find("Fill Area").gameObject.activeSelf);
         }
+        Assert.Equal(2, heard);
     }
 
     [Fact]
