@@ -217,7 +217,7 @@ public class TaskController : MonoBehaviour {
         {
             _waterBought = value;
             if (ItemIncremented != null)
-                ItemIncremented(ItemType.TukToPaddock);
+                ItemIncremented(ItemType.WaterBought);
         }
     }
 
@@ -230,7 +230,7 @@ public class TaskController : MonoBehaviour {
         {
             _sellPigs = value;
             if (ItemIncremented != null)
-                ItemIncremented(ItemType.TukToPaddock);
+                ItemIncremented(ItemType.SellPigs);
         }
     }
  
@@ -561,7 +561,7 @@ public class TaskController : MonoBehaviour {
 
     void OnDrawGizmos()
     {
-        Gizmos.color = new Color(255, 0, 0, 128);
+        Gizmos.color = new Color(1, 0, 0, 0.5f);
         Gizmos.DrawSphere(transform.position, currentTask.radius);
     }
 
