@@ -247,6 +247,9 @@ public class MissionsTests : GameTest
         button.onClick.Invoke();
         Assert.Equal(tutorial.messages[1], text.text);
         button.onClick.Invoke();
+        Assert.Equal(tutorial.messages[2], text.text); // the last message is shown too
+        Assert.True(tutorial.gameObject.activeSelf);
+        button.onClick.Invoke();
         Assert.False(tutorial.gameObject.activeSelf);
         Assert.Equal(1, PlayerData.tutorialCompleted);
         Assert.True(Tasks.textManagerCareerRegime.gameObject.activeSelf);
@@ -292,6 +295,8 @@ public class MissionsTests : GameTest
         int ads = Ads();
         Enter(finish);
         Assert.Equal(ads + 1, Ads());
+        EngineHost.Step();
+        Assert.False(Tasks.arrow.gameObject.activeSelf); // the arrow's routine is stopped with the task
         EngineHost.Run(0.1f);
         Assert.Null(FreeRide.CurrentTask);
         Assert.False(finish.activeSelf);
