@@ -165,8 +165,8 @@ public class Field : MonoBehaviour
     }
 
     /// <summary>
-    /// Serialized progress record; every counter property above reads and writes it, and a fresh
-    /// build hands this same object to PlayerData.fieldInfos.
+    /// Serialized progress record; every counter property above reads and writes it, a fresh build
+    /// hands this same object to PlayerData.fieldInfos, and a Free-mode restore takes the saved one.
     /// </summary>
     public FieldInformation fieldInfo;
     /// <summary>
@@ -223,6 +223,7 @@ public class Field : MonoBehaviour
         else if(PlayerData.GameRegime == GameRegime.Free)
         {
             SetUpField(tempField);
+            fieldInfo = tempField;
         }
         else
         {
@@ -300,9 +301,9 @@ public class Field : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds the grid like BuildUpField but copies each saved cell's agriculture, state and
-    /// height into a new fieldInfo.cells and onto the spawned cell; the saved array must be at
-    /// least as large as the grid computed now.
+    /// Rebuilds the grid like BuildUpField but hands each saved cell's info (agriculture, state and
+    /// height) to the spawned cell and to a new fieldInfo.cells; the saved array must be at least
+    /// as large as the grid computed now.
     /// </summary>
     private void SetUpField(FieldInformation tempField)
     {
@@ -331,7 +332,7 @@ public class Field : MonoBehaviour
                 Vector3 cellPos = cell.transform.position;
                 cellPos.y = fieldController.terrain.SampleHeight(cell.transform.position) + terrainHeight;
                 cell.transform.position = cellPos;
-                fieldInfo.cells[i, j] = new FieldCellInformation { agriculture = tempField.cells[i,j].agriculture, state = tempField.cells[i,j].state,cellScaleY = tempField.cells[i,j].cellScaleY };
+                fieldInfo.cells[i, j] = cell.GetComponent<FieldCell>().cellInfo = tempField.cells[i, j];
                 fieldCells[i, j] = cell.GetComponent<FieldCell>();
                 fieldCells[i, j].fieldRef = this;
                 // State is applied before height because ReadyToCutting resets the wheat to full
@@ -380,9 +381,9 @@ public class Field : MonoBehaviour
                 fieldCells[i, j] = cell.GetComponent<FieldCell>();
                 fieldCells[i, j].fieldRef = this;
                 fieldCells[i, j].wheatGrass.SetActive(true);
-                // The wheat keeps its prefab scale while this record holds height 0 until
-                // GrowPlant writes a real value.
-                fieldInfo.cells[i, j] = new FieldCellInformation { agriculture = fieldCells[i, j].cellInfo.agriculture, state = fieldCells[i, j].cellInfo.state, cellScaleY = 0f };
+                // The record holds the cell's own info, so GrowPlant's heights and every state
+                // change reach it.
+                fieldInfo.cells[i, j] = fieldCells[i, j].cellInfo;
             }
         }
         Debug.Log(x * y);
@@ -568,12 +569,12 @@ public class FieldCell : MonoBehaviour
                         ChangeStateTo(FieldState.none);
                         fieldRef.HarvestedCells++;
                         Destroy(gameObject);
-                        // Every entry of PlayerData.cutGrass is copied and then removed, which
-                        // empties the whole list rather than only this pickup.
+                        // Only this pickup is taken out of PlayerData.cutGrass; the others stay
+                        // tracked.
                         List<GameObject> toRemove = new List<GameObject>();
                         foreach (GameObject item in PlayerData.instance.cutGrass)
                         {
-                            toRemove.Add(item);
+                            if (item == gameObject) toRemove.Add(item);
                         }
                         PlayerData.instance.cutGrass.RemoveAll(x => toRemove.Contains(x));
                     }

@@ -232,8 +232,7 @@ public class FieldsController : MonoBehaviour
                 
 
                 currentInstrument.gameObject.transform.position = GameManager.instance.playerTransform
-                    .Find("TrailerConnectionPoint").position - (GameManager.instance.playerTransform
-                                                                    .Find("TrailerConnectionPoint").position -
+                    .Find("TrailerConnectionPoint").position - (currentInstrument.transform.TransformPoint(jointComponent.anchor) -
                                                                 currentInstrument.gameObject.transform.position);
 
                 jointComponent.connectedBody = GameManager.instance.playerTransform.GetComponent<Rigidbody>();
@@ -288,7 +287,7 @@ public class FieldsController : MonoBehaviour
         else
         {
             var closestInstrument = FindClosestInstrument();
-            if ( Vector3.Dot(GameManager.instance.playerTransform.forward, closestInstrument.transform.forward) > 0.8f)
+            if (_traktorNearTrailer && Vector3.Dot(GameManager.instance.playerTransform.forward, closestInstrument.transform.forward) > 0.8f)
             {
                 Debug.Log("2");
                 if (GameManager.instance.currentPlayerCarInfo.type != CarType.Harvester)

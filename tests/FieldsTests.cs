@@ -96,6 +96,10 @@ public class FieldsTests : GameTest
         GameManager.instance.playerTransform.rotation = Quaternion.Euler(0f, 90f, 0f);
         Touch(trailer.GetComponentInChildren<TrailerZoneChecker>(), head, "OnTriggerStay");
         Assert.False(Fields.plugUnplugInstrument.gameObject.activeSelf);
+        GameManager.instance.playerTransform.rotation = Quaternion.identity;   // lined up, then driven out of the zone
+        Touch(trailer.GetComponentInChildren<TrailerZoneChecker>(), head, "OnTriggerStay");
+        Touch(trailer.GetComponentInChildren<TrailerZoneChecker>(), head, "OnTriggerExit");
+        Assert.False(Fields.plugUnplugInstrument.gameObject.activeSelf);
     }
 
     [Fact]
@@ -225,6 +229,23 @@ public class FieldsTests : GameTest
         Assert.Single(PlayerData.instance.hay);
         Assert.Single(Pickups);
         Assert.Equal(3, PlayerData.instance.pigs.Count);
+    }
+
+    [Fact]
+    public void TheFieldsCountsComeBackSoTheNextStartCutsOnWhereTheLastStopped()
+    {
+        PlayAndQuit();                                          // 60 of 100 cells cut, five pickups baled
+        Restart();
+        Load("game");
+        Assert.Equal((60, 5, 1), (TheField.CutCells, TheField.HarvestedCells, TheField.Tuks));
+        PlugAt("Scythe");
+        Cut(Cells, "Scythe");                                   // the 40 ripe ones: cuts 70 to 100
+        Assert.Equal(6, Pickups.Length);                        // the saved one, a tenth each and one for the whole field
+        Assert.Equal(1, GameManager.instance.taskController.Harvested);
+        EngineHost.Quit();
+        Restart();
+        Load("game");
+        Assert.Equal((5, 100), (TheField.HarvestedCells, Cells.Count(c => c.cellInfo.state == FieldState.PlantGrow)));
     }
 
     [Fact]
