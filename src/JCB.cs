@@ -34,7 +34,7 @@ public class JCB : MonoBehaviour
         }
     }
 
-    void OnTriggerEnterExit(Collider coll)
+    void OnTriggerExit(Collider coll)
     {
         if (coll.gameObject.CompareTag("hay") || coll.gameObject.CompareTag("feedPackage"))
         {

@@ -30,10 +30,9 @@ public class JCBController : MonoBehaviour
 
     private void JcbButtonHandler()
     {
-        // Presses are ignored while the current state's length exceeds its normalizedTime, as with
-        // a length of 2 and a normalizedTime of 0.5. The bool flips only once normalizedTime has
-        // reached the length.
-        if (jcbrAnimator.GetCurrentAnimatorStateInfo(0).length > jcbrAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime)
+        // Presses are ignored while the current state has not played once through (normalizedTime
+        // under 1, whatever its length in seconds). The bool flips only once it has.
+        if (jcbrAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
         {
             return;
         }

@@ -123,8 +123,8 @@ public class KUHN : MonoBehaviour
                 GameManager.instance.Popup("Use two hay bales for one sack of feed stuff.");
             }
 
-            full = CheckFilling();
             SetCargoLevel();
+            full = CheckFilling();
         }
     }
 

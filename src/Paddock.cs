@@ -89,7 +89,10 @@ public class Paddock : MonoBehaviour
     {
         if(coll.gameObject.CompareTag("hay"))
         {
+            int hayBefore = HayCount;
             HayCount++;
+            // A full pen turns the hay away (the setter's popup): it is neither taken nor destroyed.
+            if (HayCount == hayBefore) return;
 
             List<GameObject> toRemove = new List<GameObject>();
 

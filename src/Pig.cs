@@ -3,7 +3,8 @@
  * group from the Paddock, and it switches between idling and walking each time a random countdown
  * runs out. While walking it asks the NavMesh for a path to the current waypoint, steers toward a
  * point near the path's first corner, and moves on to the next waypoint when close enough. Fall
- * speed builds up whenever neither the controller nor a short downward ray finds ground.
+ * speed builds up whenever neither the controller nor a short downward ray finds ground, and is
+ * cleared once one does.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -94,6 +95,7 @@ public class Pig : MonoBehaviour
         if(GroundChecking())
         {
             isGrounded = true;
+            fallvelocity = 0;
         }else{
             isGrounded = false;
         }
@@ -157,7 +159,7 @@ public class Pig : MonoBehaviour
         // lags by one frame and keeps its default until a path exists.
         GetPos();
         Move();
-        remainingDistance = Vector2.Distance(gameObject.transform.position, wayPoints[nextWayPoint].position);
+        remainingDistance = Vector3.Distance(gameObject.transform.position, wayPoints[nextWayPoint].position);
 
         // The index wraps with modulo, so with 4 waypoints index 3 goes back to 0.
         if (remainingDistance <= stoppingDistance)

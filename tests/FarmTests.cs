@@ -262,6 +262,17 @@ public class FarmTests : GameTest
     }
 
     [Fact]
+    public void OneBaleFillsTheMixerAThirdAndItPoursNothingAtTheFeeders()
+    {
+        Load("game");
+        var kuhn = One<KUHN>();
+        Into(One<UploadArea>(), Bale());
+        Into(kuhn, Station(CarEvents.FeederArea).gameObject);
+        Assert.Equal(("30%", false), (kuhn.indicator.text, kuhn.filling));
+        Assert.All(Feeders, f => Assert.Equal("0%", f.indicator.text));
+    }
+
+    [Fact]
     public void TheLoaderCarriesABaleWhileItsArmIsUpAndDropsItWhenLowered()
     {
         Load("game");
@@ -324,6 +335,32 @@ public class FarmTests : GameTest
         }
         Assert.True(pig.GetComponent<Animator>().GetBool("walk"));
         Assert.True(farthest > 5f && passedAWaypoint);
+    }
+
+    [Fact]
+    public void APigMovesOnToItsNextWaypointOnlyOnceItIsThere()
+    {
+        Load("game");
+        Plug(TraktorInstrumentType.TentPricep);
+        Buy(CarEvents.Dealer, Gm.dealer, "pigsButton");
+        Click(Gm.dealer, "homeButton");
+        Leave(CarEvents.Dealer);
+        Visit(CarEvents.AreaForPigsUnload);
+        Pig pig = One<Pig>();
+        pig.state = Pig.State.Walk;
+        pig.timethink = 10000;
+        EngineHost.Step();
+        int passed = 0;
+        for (int i = 0; i < 1000; i++) // 20 s of walking its route
+        {
+            int next = pig.nextWayPoint;
+            EngineHost.Step();
+            if (pig.nextWayPoint == next) continue;
+            passed++;
+            Vector3 off = pig.transform.position - pig.wayPoints[next].position;
+            Assert.True(new Vector2(off.x, off.z).magnitude < pig.stoppingDistance + 0.1f, "left waypoint " + next + " at " + off);
+        }
+        Assert.True(passed > 1);
     }
 
     [Fact]
