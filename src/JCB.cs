@@ -34,7 +34,7 @@ public class JCB : MonoBehaviour
         }
     }
 
-    void OnTriggerExit(Collider coll)
+    void OnTriggerEnterExit(Collider coll)
     {
         if (coll.gameObject.CompareTag("hay") || coll.gameObject.CompareTag("feedPackage"))
         {
