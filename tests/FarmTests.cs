@@ -326,41 +326,19 @@ public class FarmTests : GameTest
         pig.timethink = 10000;
         Vector3 start = pig.transform.position;
         float farthest = 0f;
-        bool passedAWaypoint = false;
-        for (int i = 0; i < 500; i++) // 10 s; its route is a loop, so where it ends is left to chance
-        {
-            EngineHost.Step();
-            farthest = Mathf.Max(farthest, Vector3.Distance(start, pig.transform.position));
-            passedAWaypoint |= pig.nextWayPoint > 0;
-        }
-        Assert.True(pig.GetComponent<Animator>().GetBool("walk"));
-        Assert.True(farthest > 5f && passedAWaypoint);
-    }
-
-    [Fact]
-    public void APigMovesOnToItsNextWaypointOnlyOnceItIsThere()
-    {
-        Load("game");
-        Plug(TraktorInstrumentType.TentPricep);
-        Buy(CarEvents.Dealer, Gm.dealer, "pigsButton");
-        Click(Gm.dealer, "homeButton");
-        Leave(CarEvents.Dealer);
-        Visit(CarEvents.AreaForPigsUnload);
-        Pig pig = One<Pig>();
-        pig.state = Pig.State.Walk;
-        pig.timethink = 10000;
-        EngineHost.Step();
         int passed = 0;
-        for (int i = 0; i < 1000; i++) // 20 s of walking its route
+        for (int i = 0; i < 1000; i++) // 20 s; its route is a loop, so where it ends is left to chance
         {
             int next = pig.nextWayPoint;
             EngineHost.Step();
+            farthest = Mathf.Max(farthest, Vector3.Distance(start, pig.transform.position));
             if (pig.nextWayPoint == next) continue;
-            passed++;
+            passed++;   // it moves on to its next waypoint only once it is there
             Vector3 off = pig.transform.position - pig.wayPoints[next].position;
             Assert.True(new Vector2(off.x, off.z).magnitude < pig.stoppingDistance + 0.1f, "left waypoint " + next + " at " + off);
         }
-        Assert.True(passed > 1);
+        Assert.True(pig.GetComponent<Animator>().GetBool("walk"));
+        Assert.True(farthest > 5f && passed > 1);
     }
 
     [Fact]
