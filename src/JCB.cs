@@ -9,14 +9,14 @@ using UnityEngine;
 public class JCB : MonoBehaviour
 {
     private Rigidbody           hayRigidbody;
-    private JCBController       jsbController;
+    private JCBController       jcbController;
     private bool                hayConnect;
 
     void Start()
     {
         // A JCBController must be in the scene when Start runs, because each stay frame reads its
         // animator.
-        jsbController       = FindObjectOfType<JCBController>();
+        jcbController       = FindObjectOfType<JCBController>();
     }
 
     void Update()
@@ -50,7 +50,7 @@ public class JCB : MonoBehaviour
         {
             // The bool is read every frame the body stays inside, so carrying starts or stops as
             // soon as the button flips it.
-            if (jsbController.jcbrAnimator.GetBool(jsbController.JCB_ANIM_STATE))
+            if (jcbController.jcbrAnimator.GetBool(jcbController.JCB_ANIM_STATE))
             {
                 // The body moved here is the one stored by the latest OnTriggerEnter, so with two
                 // bales inside, the most recently entered one is carried.
@@ -58,7 +58,7 @@ public class JCB : MonoBehaviour
                 hayRigidbody.isKinematic    = true;
             }
             else
-            if (jsbController.jcbrAnimator.GetCurrentAnimatorStateInfo(0).length > jsbController.jcbrAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime)
+            if (jcbController.jcbrAnimator.GetCurrentAnimatorStateInfo(0).length > jcbController.jcbrAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime)
             {
                 hayRigidbody.transform.SetParent(null);
                 hayRigidbody.isKinematic    = false;
