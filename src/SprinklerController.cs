@@ -26,18 +26,18 @@ public class SprinklerController : MonoBehaviour
         sprinklerAnimator = GameObject.Find("UF1801_watering").GetComponent<Animator>();
         triggerSprinkler = sprinklerAnimator.GetComponent<Collider>();
         sprinklerButton = GameManager.instance.individualFertilizerGUI.Find("SprinklerButton").GetComponent<Button>();
-        sprinklerButton.onClick.AddListener(SpinklerButtonHandler);
+        sprinklerButton.onClick.AddListener(SprinklerButtonHandler);
         GameManager.instance.fieldsController.TrailerUnpluged += TrailerUnplugedHandler;
     }
 
     private void TrailerUnplugedHandler()
     {
         if (sprinklerAnimator.GetBool(SPRINKLE_ANIM_STATE)) {
-            SpinklerButtonHandler();
+            SprinklerButtonHandler();
         }
     }
 
-    private void SpinklerButtonHandler()
+    private void SprinklerButtonHandler()
     {
         sprinklerAnimator.SetBool(SPRINKLE_ANIM_STATE, !sprinklerAnimator.GetBool(SPRINKLE_ANIM_STATE));
         StartCoroutine(SetTrigger());
