@@ -78,10 +78,10 @@ public class SprinklerController : MonoBehaviour
             return;
         }
 
-        ParticleSystem[] ps1 = GameManager.instance.fieldsController.currentInstrument.GetComponentsInChildren<ParticleSystem> ();
-        for (int i = 0; i < ps1.Length; i++) {
-            ps1 [i].loop = true;
-            ps1 [i].Play ();
+        ParticleSystem[] particles = GameManager.instance.fieldsController.currentInstrument.GetComponentsInChildren<ParticleSystem> ();
+        for (int i = 0; i < particles.Length; i++) {
+            particles [i].loop = true;
+            particles [i].Play ();
         }
         
     }
