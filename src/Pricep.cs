@@ -7,7 +7,7 @@ public class Pricep : MonoBehaviour
     public GameObject feedPackage;
     public Transform unloadPoint;
     
-    private int _feedPackage;
+    private int _feedCount;
     private int feedPackageMax = 1;
     
     private int pigsMax = 4;
@@ -16,16 +16,16 @@ public class Pricep : MonoBehaviour
 
     public int FeedCount
     {
-        get { return _feedPackage; }
+        get { return _feedCount; }
         set
         {
-            _feedPackage = value;
-            if (_feedPackage == feedPackageMax)
+            _feedCount = value;
+            if (_feedCount == feedPackageMax)
             {
                 full = true;
                 GameManager.instance.containerPricepText.text = 100 + "%";
             }
-            else if (_feedPackage == 0)
+            else if (_feedCount == 0)
             {
                 Debug.Log("&");
                 full = false;
