@@ -152,7 +152,7 @@ public class PigsPricep : MonoBehaviour
         
     }
 
-    private void RemovePIgs(GameObject x, List<GameObject> list)
+    private void RemovePigs(GameObject x, List<GameObject> list)
     {
         
     }

@@ -53,7 +53,7 @@ public class Pricep : MonoBehaviour
         }
     }
     
-    void RemovePIgs(GameObject x, List<GameObject> list)
+    void RemovePigs(GameObject x, List<GameObject> list)
     {
         
     }
