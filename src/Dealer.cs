@@ -98,9 +98,9 @@ public class Dealer : MonoBehaviour
 
         PlayerTrailer s = PlayerData.instance.playerTrailers.FirstOrDefault((i) => i.type == TraktorInstrumentType.PricepContainer);
 
-        int fuelAmount = GetPrice(Products.Pigs);
+        int price = GetPrice(Products.Pigs);
 
-        PlayerData.Gold -= fuelAmount;
+        PlayerData.Gold -= price;
             PigsPricep p =  FindObjectOfType<PigsPricep>();
             p.PigsCount += 2;
             Debug.Log("BuyPigs");
