@@ -102,7 +102,7 @@ public class WaterShop : MonoBehaviour
             if (!waterPricep.full)
             {
                 EventCounter.instance.Counter++;
-                var waterPricepIstance = PlayerData.instance.playerTrailers.FirstOrDefault(i => i.type == TraktorInstrumentType.WaterPricep);
+                var waterTrailer = PlayerData.instance.playerTrailers.FirstOrDefault(i => i.type == TraktorInstrumentType.WaterPricep);
 
                 int cost = GetPrice(Products.Water);
 
