@@ -125,9 +125,9 @@ public class FieldsController : MonoBehaviour
 
     private void Start()
     {
-        var playerInstrumentTransform = GameManager.instance.playerTransform.GetComponentInChildren<TraktorInstrument>();
-        if (playerInstrumentTransform &&
-            playerInstrumentTransform.type == TraktorInstrumentType.Harvester)
+        var playerInstrument = GameManager.instance.playerTransform.GetComponentInChildren<TraktorInstrument>();
+        if (playerInstrument &&
+            playerInstrument.type == TraktorInstrumentType.Harvester)
         {
             ChangeInstrument(TraktorInstrumentType.Harvester);
             Harvested(Agriculture.Wheat,0);
