@@ -264,9 +264,9 @@ public class FieldsController : MonoBehaviour
 
     }
     
-    void TurnAntiSpaceCollider(TraktorInstrument instrument, bool b)
+    void TurnAntiSpaceCollider(TraktorInstrument instrument, bool colliderEnabled)
     {
-        instrument.transform.Find("AnitSpaceCollider").GetComponent<BoxCollider>().enabled = b;
+        instrument.transform.Find("AnitSpaceCollider").GetComponent<BoxCollider>().enabled = colliderEnabled;
     }
 
     System.Collections.IEnumerator MakeInstrumentNotKinematic(Rigidbody instrumentRigidbody)
