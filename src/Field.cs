@@ -548,7 +548,7 @@ public class FieldCell : MonoBehaviour
                     if (cellInfo.state == FieldState.ReadyToCutting)
                     {
                         
-                        wheatGrass.transform.localScale = new Vector3(1, 0, 1);
+                        wheatGrass.transform.localScale = vector3NoPlants;
                         fieldRef.CutCells++;
                         GameManager.instance.fieldsController.Harvested();
                         if (PlayerData.GameRegime == GameRegime.Free)
