@@ -208,22 +208,22 @@ public class Field : MonoBehaviour
         fieldInfo.fieldName = this.name;
         boxCollider = GetComponent<BoxCollider>();
 
-        FieldInformation tempField = null;
+        FieldInformation savedField = null;
         if (PlayerData.instance.fieldInfos != null)
         {
-            tempField = PlayerData.instance.fieldInfos.FirstOrDefault(i => (i.fieldName == fieldInfo.fieldName));
+            savedField = PlayerData.instance.fieldInfos.FirstOrDefault(i => (i.fieldName == fieldInfo.fieldName));
         }
 
         // Saved cells are restored only in Free mode when a matching record with cells exists; a
         // missing list, no match, null cells or any other regime all build a fresh grid.
-        if (PlayerData.instance.fieldInfos == null || tempField == null || tempField.cells == null)
+        if (PlayerData.instance.fieldInfos == null || savedField == null || savedField.cells == null)
         {
             BuildUpField();
         }
         else if(PlayerData.GameRegime == GameRegime.Free)
         {
-            SetUpField(tempField);
-            fieldInfo = tempField;
+            SetUpField(savedField);
+            fieldInfo = savedField;
         }
         else
         {
@@ -305,7 +305,7 @@ public class Field : MonoBehaviour
     /// height) to the spawned cell and to a new fieldInfo.cells; the saved array must be at least
     /// as large as the grid computed now.
     /// </summary>
-    private void SetUpField(FieldInformation tempField)
+    private void SetUpField(FieldInformation savedField)
     {
         Debug.Log("SetUpField");
         FieldsController fieldController = GameManager.instance.fieldsController;
@@ -332,7 +332,7 @@ public class Field : MonoBehaviour
                 Vector3 cellPos = cell.transform.position;
                 cellPos.y = fieldController.terrain.SampleHeight(cell.transform.position) + terrainHeight;
                 cell.transform.position = cellPos;
-                fieldInfo.cells[i, j] = cell.GetComponent<FieldCell>().cellInfo = tempField.cells[i, j];
+                fieldInfo.cells[i, j] = cell.GetComponent<FieldCell>().cellInfo = savedField.cells[i, j];
                 fieldCells[i, j] = cell.GetComponent<FieldCell>();
                 fieldCells[i, j].fieldRef = this;
                 // State is applied before height because ReadyToCutting resets the wheat to full
