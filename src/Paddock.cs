@@ -119,9 +119,9 @@ public class Paddock : MonoBehaviour
                 HayCount > 2 && 
                     PigsCount >= 2)
                         {
-                            GameObject _pig = Instantiate(pig,
+                            GameObject newPig = Instantiate(pig,
                             spawnPoints.GetChild(Random.Range(0, spawnPoints.childCount)).position, Quaternion.identity);
-                            PlayerData.instance.pigs.Add(_pig);
+                            PlayerData.instance.pigs.Add(newPig);
                             PigsCount++;
 
                             //ОТНИМАЕМ ВОДУ И ЕДУ!!!!!!!!!!
