@@ -12,7 +12,7 @@ public class HarvesterController : MonoBehaviour
     private const string ACTIVE_ANIM_STATE = "Active";
 
     private Button                      fillTubeButton;
-    private Animator                    fillTubeAnimation;
+    private Animator                    fillTubeAnimator;
     private Collider                    triggerFillContainer;
 
     private Button                      setReelToWorkStateButton;
@@ -65,8 +65,8 @@ public class HarvesterController : MonoBehaviour
     {
         // This uses the same toggle pattern as the reel, pairing the animator bool with the
         // fill-container trigger.
-        bool animState                          = fillTubeAnimation.GetBool(ACTIVE_ANIM_STATE);
-        fillTubeAnimation.SetBool(ACTIVE_ANIM_STATE, !animState);
+        bool animState                          = fillTubeAnimator.GetBool(ACTIVE_ANIM_STATE);
+        fillTubeAnimator.SetBool(ACTIVE_ANIM_STATE, !animState);
         triggerFillContainer.enabled            = !animState;
     }
 }
