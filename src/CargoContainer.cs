@@ -50,9 +50,9 @@ public class CargoContainer : MonoBehaviour
         // lower y 0, upper y 2 and 50 of 100, it sits at y 1.
         currentLevel.gameObject.SetActive(ContainerCapacity > 15);
         var localPosition = currentLevel.localPosition;
-        var ySize = lowerLevel.localPosition.y +
+        var levelY = lowerLevel.localPosition.y +
                     (upperLevel.localPosition.y - lowerLevel.localPosition.y) * ContainerCapacity / MaxCapacity;
-        localPosition.y = ySize;
+        localPosition.y = levelY;
         currentLevel.localPosition = localPosition;
     }
 
