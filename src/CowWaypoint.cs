@@ -8,10 +8,10 @@ public class CowWaypoint : MonoBehaviour {
 
 	void Start ()
 	{
-		Ray ray_t = new Ray(transform.position, -transform.up * 1000);
+		Ray ray = new Ray(transform.position, -transform.up * 1000);
 		RaycastHit hit;
 		
-		if(Physics.Raycast(ray_t, out hit, 1000))
+		if(Physics.Raycast(ray, out hit, 1000))
 			transform.position = hit.point;
 	}
 	
