@@ -171,7 +171,7 @@ public class Pig : MonoBehaviour
 
     void Move()
     {
-        bool path = NavMesh.CalculatePath(gameObject.transform.position, wayPoints[nextWayPoint].position, NavMesh.AllAreas, nmp);
+        NavMesh.CalculatePath(gameObject.transform.position, wayPoints[nextWayPoint].position, NavMesh.AllAreas, nmp);
 
         for (int i = 0; i < nmp.corners.Length - 1; i++)
             Debug.DrawLine(nmp.corners[i], nmp.corners[i + 1], Color.red);
