@@ -31,7 +31,7 @@ public class HarvesterController : MonoBehaviour
     private void InitReel ()
     {
         reelAnimator                            = FindObjectOfType<Harvester>().GetComponent<Animator>();
-        triggerReel                             = GameObject.Find("HarvesterInstrument").gameObject.GetComponent<Collider>();
+        triggerReel                             = GameObject.Find("HarvesterInstrument").GetComponent<Collider>();
         // The reel trigger starts off, which matches an inactive reel; only the button turns it
         // on.
         triggerReel.enabled                     = false;
