@@ -125,9 +125,9 @@ public class FieldsController : MonoBehaviour
 
     private void Start()
     {
-        var playerInstrumentTransform = GameManager.instance.playerTransform.GetComponentInChildren<TraktorInstrument>();
-        if (playerInstrumentTransform &&
-            playerInstrumentTransform.type == TraktorInstrumentType.Harvester)
+        var playerInstrument = GameManager.instance.playerTransform.GetComponentInChildren<TraktorInstrument>();
+        if (playerInstrument &&
+            playerInstrument.type == TraktorInstrumentType.Harvester)
         {
             ChangeInstrument(TraktorInstrumentType.Harvester);
             Harvested(Agriculture.Wheat,0);
@@ -264,9 +264,9 @@ public class FieldsController : MonoBehaviour
 
     }
     
-    void TurnAntiSpaceCollider(TraktorInstrument instrument, bool b)
+    void TurnAntiSpaceCollider(TraktorInstrument instrument, bool colliderEnabled)
     {
-        instrument.transform.Find("AnitSpaceCollider").GetComponent<BoxCollider>().enabled = b;
+        instrument.transform.Find("AnitSpaceCollider").GetComponent<BoxCollider>().enabled = colliderEnabled;
     }
 
     System.Collections.IEnumerator MakeInstrumentNotKinematic(Rigidbody instrumentRigidbody)
