@@ -14,7 +14,7 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
         }
     }
 
-    new public bool ContainsKey(T1 key1, T2 key2)
+    public bool ContainsKey(T1 key1, T2 key2)
     {
         this.TryGetValue(key1, out Dictionary<T2, T3> result);
         return result != null && result.ContainsKey(key2);
