@@ -240,17 +240,17 @@ public class FreeRideTaskController : MonoBehaviour
         
         if (task.setObjectsInactiveAfterTask != null)
         {
-            foreach (var variable in task.setObjectsInactiveAfterTask.objects)
+            foreach (var go in task.setObjectsInactiveAfterTask.objects)
             {
-                variable.SetActive(false);
+                go.SetActive(false);
             }
         }
 
         if (task.setObjectsActiveAfterTask != null)
         {
-            foreach (var variable in task.setObjectsActiveAfterTask.objects)
+            foreach (var go in task.setObjectsActiveAfterTask.objects)
             {
-                variable.SetActive(true);
+                go.SetActive(true);
             }
         }
     }
@@ -261,17 +261,17 @@ public class FreeRideTaskController : MonoBehaviour
         if (task.setObjectsActiveForTask != null)
         {
             
-            foreach (var variable in task.setObjectsActiveForTask.objects)
+            foreach (var go in task.setObjectsActiveForTask.objects)
             {
-                variable.SetActive(true);
+                go.SetActive(true);
             }
         }
 
         if (task.setObjectsInactiveForTask != null)
         {
-            foreach (var variable in task.setObjectsInactiveForTask.objects)
+            foreach (var go in task.setObjectsInactiveForTask.objects)
             {
-                variable.SetActive(false);
+                go.SetActive(false);
             }
         }
     }
