@@ -508,8 +508,8 @@ public class PlayerData : MonoBehaviour
                         {
                             for (int i = 0; i < data.hayPositions.Count; i++)
                             {
-                                GameObject hayCar = Instantiate(GameManager.instance.hay, data.hayPositions[i].V3, data.hayRotations[i].Q);
-                                hay.Add(hayCar);
+                                GameObject hayBale = Instantiate(GameManager.instance.hay, data.hayPositions[i].V3, data.hayRotations[i].Q);
+                                hay.Add(hayBale);
                             }
                         }
                 
@@ -520,19 +520,19 @@ public class PlayerData : MonoBehaviour
                             for (int i = 0; i < data.cutGrassPositions.Count; i++)
                             {
                                 Debug.Log("Загружаем скошенную траву 3");
-                                GameObject cutGrassCar = Instantiate(GameManager.instance.cutGrass, data.cutGrassPositions[i].V3, data.cutGrassRotations[i].Q);
+                                GameObject cutGrassCell = Instantiate(GameManager.instance.cutGrass, data.cutGrassPositions[i].V3, data.cutGrassRotations[i].Q);
 
-                                cutGrass.Add(cutGrassCar);
+                                cutGrass.Add(cutGrassCell);
                                 
                                 var generatorInstance = GameManager.instance.fieldsController;
                                 var terrainY = generatorInstance.terrain.transform.position.y;
 
-                                cutGrassCar.name = "cell_for_harvesting ";
+                                cutGrassCell.name = "cell_for_harvesting ";
                         
-                                Vector3 pos = cutGrassCar.transform.position;
-                                pos.y = generatorInstance.terrain.SampleHeight(cutGrassCar.transform.position) + terrainY;
-                                cutGrassCar.transform.position = pos;
-                                var cell = cutGrassCar.GetComponent<FieldCell>();
+                                Vector3 pos = cutGrassCell.transform.position;
+                                pos.y = generatorInstance.terrain.SampleHeight(cutGrassCell.transform.position) + terrainY;
+                                cutGrassCell.transform.position = pos;
+                                var cell = cutGrassCell.GetComponent<FieldCell>();
                                 Debug.Log(cell);
                                 cell.ChangeStateTo(FieldState.ReadyToTukMake);
                                 var field = FindObjectOfType<Field>();
@@ -549,8 +549,8 @@ public class PlayerData : MonoBehaviour
                         {
                             for (int i = 0; i < data.feedPositions.Count; i++)
                             {
-                                GameObject feedCar = Instantiate(GameManager.instance.feedPackage, data.feedPositions[i].V3, data.feedRotations[i].Q);
-                                feed.Add(feedCar);
+                                GameObject feedPackage = Instantiate(GameManager.instance.feedPackage, data.feedPositions[i].V3, data.feedRotations[i].Q);
+                                feed.Add(feedPackage);
                             }
                         }
             }
