@@ -123,8 +123,8 @@ public class GarageTrailerMenu : MonoBehaviour {
     }
           
     public void TurnOffAll() {
-        foreach (var currentCar in CarList) {
-            currentCar.SetActive(false);
+        foreach (var car in CarList) {
+            car.SetActive(false);
         }
     }
 
