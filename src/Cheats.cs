@@ -50,16 +50,16 @@ public class Cheats : MonoBehaviour
 
     private void AddButtons()
     {
-        foreach (var iter in teleportButtons)
+        foreach (var teleport in teleportButtons)
         {
             // Each button is created in code with a RectTransform, Button and Image, and its text
             // goes on a separate child object.
-            var button = new GameObject(iter.name, typeof(RectTransform), typeof(Button), typeof(Image));
-            var textObject = new GameObject(iter.name + "Text", typeof(Text));
+            var button = new GameObject(teleport.name, typeof(RectTransform), typeof(Button), typeof(Image));
+            var textObject = new GameObject(teleport.name + "Text", typeof(Text));
             // The position and rotation are copied when Start runs. Moving the target Transform
             // afterwards does not change where the button sends the player.
-            var position = iter.position.position;
-            var rot = iter.position.rotation;
+            var position = teleport.position.position;
+            var rot = teleport.position.rotation;
             var buttonComponent = button.GetComponent<Button>();
             buttonComponent.onClick.AddListener(() => MovePlayerTo(position, rot));
             button.GetComponent<Image>().color = new Color(UnityEngine.Random.value, UnityEngine.Random.value,
@@ -67,7 +67,7 @@ public class Cheats : MonoBehaviour
             // Uses Unity's built-in Arial font, so no font asset is needed in the project.
             textObject.GetComponent<Text>().font =
                 (Font)Resources.GetBuiltinResource(typeof(Font), "Arial.ttf");
-            textObject.GetComponent<Text>().text = iter.name;
+            textObject.GetComponent<Text>().text = teleport.name;
             textObject.GetComponent<Text>().resizeTextForBestFit = true;
             textObject.GetComponent<Text>().alignment = TextAnchor.MiddleCenter; // left up по умолчанию
             button.transform.SetParent(buttonContainer.transform);
