@@ -34,7 +34,6 @@ public class CrossPromoBanner : MonoBehaviour {
 
 		public string GetUrl()
 		{
-			string url = string.Empty;
 			return string.Format("market://details?id={0}", bundle);
 		}
 	}
