@@ -14,7 +14,7 @@ using System.Collections.Generic;
 /// whole.
 /// </summary>
 [System.Serializable]
-public class GameData : object {
+public class GameData {
 
 	// player level
 	public int currentCar = 0;
