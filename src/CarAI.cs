@@ -249,19 +249,19 @@ public class CarAI : MonoBehaviour
     /// </summary>
     public GameObject FindStartNode()
     {
-        GameObject _resault = this.gameObject;
-        float _minDistance = float.PositiveInfinity;
-        Vector3 _position = transform.position;
+        GameObject nearestNode = this.gameObject;
+        float minDistance = float.PositiveInfinity;
+        Vector3 position = transform.position;
         foreach (GameObject node in BotController.Instance.nodes)
         {
-            float _currentDistanse = Vector3.Distance(node.transform.position, _position);
-            if (_currentDistanse < _minDistance)
+            float distance = Vector3.Distance(node.transform.position, position);
+            if (distance < minDistance)
             {
-                _resault = node;
-                _minDistance = _currentDistanse;
+                nearestNode = node;
+                minDistance = distance;
             }
         }
-        return _resault;
+        return nearestNode;
     }
 
     IEnumerator DoAction()
