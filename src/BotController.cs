@@ -87,7 +87,7 @@ public class BotController : MonoBehaviour
         player = GameManager.instance.playerTransform.transform;
         StartCoroutine("cr_SpawnCD");
 
-        FillSetOfBotDictitonary();
+        FillSetOfBotDictionary();
         nodes = GameObject.FindGameObjectsWithTag("Node");
 
         // Keeps despawn checks and spawn positions centred on whichever car the player currently
@@ -98,7 +98,7 @@ public class BotController : MonoBehaviour
     private BotSet currentBotSet;
     Dictionary<int, BotSet> botSetDictionary;
 
-    private void FillSetOfBotDictitonary()
+    private void FillSetOfBotDictionary()
     {
         botSetDictionary = new Dictionary<int, BotSet>();
         foreach (var list in setOfBot)
