@@ -101,10 +101,10 @@ public class BotController : MonoBehaviour
     private void FillSetOfBotDictionary()
     {
         botSetDictionary = new Dictionary<int, BotSet>();
-        foreach (var list in setOfBot)
+        foreach (var botSet in setOfBot)
         {
             // Keyed by the layer of the sample object; two sets that share a layer make Add throw.
-            botSetDictionary.Add(list.objectWithAllowedLayer.layer, list);
+            botSetDictionary.Add(botSet.objectWithAllowedLayer.layer, botSet);
         }
     }
 
@@ -226,7 +226,7 @@ public class BotController : MonoBehaviour
 		bool valid_radius = false;
         bool allowed_set = false;
 
-        RaycastHit prHit = new RaycastHit();
+        RaycastHit groundHit = new RaycastHit();
         int maxCycles = 100;
 
         while(!allowed_set)
@@ -254,12 +254,12 @@ public class BotController : MonoBehaviour
 
             // A miss leaves the collider null, which AllowedSetOfBots rejects, so the loop draws
             // again.
-            Physics.Raycast(ray, out prHit, 1500, layer_mask);
-            allowed_set = AllowedSetOfBots(prHit);
+            Physics.Raycast(ray, out groundHit, 1500, layer_mask);
+            allowed_set = AllowedSetOfBots(groundHit);
             valid_radius = false;
         }
 
-        return prHit.point;
+        return groundHit.point;
     }
 
     private bool AllowedSetOfBots(RaycastHit hit)
@@ -267,11 +267,11 @@ public class BotController : MonoBehaviour
         if (hit.collider == null)
             return false;
 
-        foreach (var Set in botSetDictionary.Values)
+        foreach (var botSet in botSetDictionary.Values)
         {
-            if (hit.collider.gameObject.layer == Set.objectWithAllowedLayer.layer)
+            if (hit.collider.gameObject.layer == botSet.objectWithAllowedLayer.layer)
             {
-                currentBotSet = botSetDictionary[Set.objectWithAllowedLayer.layer];
+                currentBotSet = botSetDictionary[botSet.objectWithAllowedLayer.layer];
                 return true;
             }
         }
