@@ -6,9 +6,9 @@ using UnityEngine;
 public class MonoPull : MonoBehaviour
 {
 
-    private Dictionary<string,List<PullNode>> hash;
+    private Dictionary<string,List<PullNode>> pools;
 
-    private Dictionary<string,GameObject > aux;
+    private Dictionary<string,GameObject > prototypes;
 
 
     private class PullNode
@@ -26,8 +26,8 @@ public class MonoPull : MonoBehaviour
     {
         Instance = this;
 
-        hash = new Dictionary<string,List<PullNode>>();
-        aux = new Dictionary<string,GameObject>();
+        pools = new Dictionary<string,List<PullNode>>();
+        prototypes = new Dictionary<string,GameObject>();
 
         //for each kind
         for (int i = 0; i < transform.childCount; i++)
@@ -35,14 +35,14 @@ public class MonoPull : MonoBehaviour
             Transform kind = transform.GetChild (i);
 
 
-            hash.Add (kind.name, new List<PullNode>());
+            pools.Add (kind.name, new List<PullNode>());
 
-            aux.Add (kind.name, kind.GetChild (0).gameObject);
+            prototypes.Add (kind.name, kind.GetChild (0).gameObject);
 
             for (int j = 1; j < kind.childCount; j++)
             {
 
-                hash [kind.name].Add (new PullNode () { obj = kind.GetChild (j).gameObject });
+                pools [kind.name].Add (new PullNode () { obj = kind.GetChild (j).gameObject });
             }
         
         }
@@ -54,7 +54,7 @@ public class MonoPull : MonoBehaviour
     public GameObject Pop(string key)
     {
      
-        PullNode free = hash [key].Find (x => !x.active);
+        PullNode free = pools [key].Find (x => !x.active);
        
         if (free == null)
             free = Extend (key);
@@ -68,7 +68,7 @@ public class MonoPull : MonoBehaviour
     public void Return(GameObject obj, string key)
     {
 
-        PullNode oldOne = hash [key].Find (x => x.obj == obj);
+        PullNode oldOne = pools [key].Find (x => x.obj == obj);
 
         oldOne.active = false;
         oldOne.obj.SetActive (false);
@@ -76,7 +76,7 @@ public class MonoPull : MonoBehaviour
     public void Return(GameObject obj)
     {
 
-        string key = hash.First (x => x.Value.Find (y => y.obj == obj) != null).Key;
+        string key = pools.First (x => x.Value.Find (y => y.obj == obj) != null).Key;
 
         Return (obj, key);
     }
@@ -85,11 +85,11 @@ public class MonoPull : MonoBehaviour
     {
 
 
-        GameObject clone = Instantiate (aux [key]);
-        clone.transform.SetParent (aux [key].transform.parent);
+        GameObject clone = Instantiate (prototypes [key]);
+        clone.transform.SetParent (prototypes [key].transform.parent);
 
         PullNode pn = new PullNode () { obj = clone, active = false };
-        hash [key].Add (pn);
+        pools [key].Add (pn);
 
         return pn;
     }
