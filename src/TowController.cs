@@ -118,7 +118,7 @@ public class TowController : MonoBehaviour
 
     void SetUpJoint(ConfigurableJoint joint)
     {
-        Rigidbody a = towTipLeft.carToEvacuate.GetComponent<Rigidbody>();
+        Rigidbody carBody = towTipLeft.carToEvacuate.GetComponent<Rigidbody>();
         joint.xMotion = ConfigurableJointMotion.Locked;
         joint.yMotion = ConfigurableJointMotion.Locked;
         joint.zMotion = ConfigurableJointMotion.Locked;
@@ -129,7 +129,7 @@ public class TowController : MonoBehaviour
         joint.autoConfigureConnectedAnchor = false;
         joint.connectedAnchor = standartOffset;
         joint.secondaryAxis = Vector3.up;
-        if (a.name.Contains("FuelTruckKamaz")) {
+        if (carBody.name.Contains("FuelTruckKamaz")) {
             joint.connectedAnchor = KAMAZOFFSET;
             joint.yMotion = ConfigurableJointMotion.Limited;
             joint.angularXMotion = ConfigurableJointMotion.Limited;
@@ -142,7 +142,7 @@ public class TowController : MonoBehaviour
             joint.angularYLimit = new SoftJointLimit() { limit = 30f };
             joint.enablePreprocessing = false;
         }
-        else if (a.name.Contains("LoggingTruck")) {
+        else if (carBody.name.Contains("LoggingTruck")) {
             joint.connectedAnchor = new Vector3(0, 0, 8.96f);
             joint.anchor = new Vector3(0, -1.99f, 0);
             joint.yMotion = ConfigurableJointMotion.Limited;
@@ -155,7 +155,7 @@ public class TowController : MonoBehaviour
             joint.enablePreprocessing = false;
 
         }
-        else if (a.name.Contains("HarvesterTo")) {
+        else if (carBody.name.Contains("HarvesterTo")) {
             joint.connectedAnchor = new Vector3(0, 2.34f, 8.2f);
             joint.yMotion = ConfigurableJointMotion.Limited;
             joint.angularXMotion = ConfigurableJointMotion.Limited;
@@ -166,7 +166,7 @@ public class TowController : MonoBehaviour
             joint.angularZLimit = new SoftJointLimit() { limit = 5 };
             joint.enablePreprocessing = false;
         }
-        else if (a.name.Contains("UAZ")) {
+        else if (carBody.name.Contains("UAZ")) {
             joint.connectedAnchor = new Vector3(0, 2.34f, 6.6f);
             joint.yMotion = ConfigurableJointMotion.Limited;
             joint.angularXMotion = ConfigurableJointMotion.Limited;
@@ -179,7 +179,7 @@ public class TowController : MonoBehaviour
             joint.angularYLimit = new SoftJointLimit() { limit = 30f };
             joint.enablePreprocessing = false;
         }
-        else if (a.name.Contains("KRAZ"))
+        else if (carBody.name.Contains("KRAZ"))
         {
             joint.connectedAnchor = new Vector3(0, 1f, 7f);
             joint.yMotion = ConfigurableJointMotion.Limited;
@@ -193,7 +193,7 @@ public class TowController : MonoBehaviour
             joint.angularYLimit = new SoftJointLimit() { limit = 30f };
             joint.enablePreprocessing = false;
         }
-        else if (a.name.Contains("TowKirovets"))
+        else if (carBody.name.Contains("TowKirovets"))
         {
             joint.connectedAnchor = new Vector3(0, 2.9f, 9f);
             joint.yMotion = ConfigurableJointMotion.Limited;
@@ -207,8 +207,8 @@ public class TowController : MonoBehaviour
             joint.angularYLimit = new SoftJointLimit() { limit = 30 };
             joint.enablePreprocessing = false;
         }
-        Debug.Log(a.name);
-        joint.connectedBody = a;
+        Debug.Log(carBody.name);
+        joint.connectedBody = carBody;
         joint.connectedBody.isKinematic = false;
     }
 
