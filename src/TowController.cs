@@ -26,7 +26,7 @@ public class TowController : MonoBehaviour
     RCCCarControllerV2 rcc;
     RCCUIDashboardButton towButton;
 
-    float damageTimer, cullDownTimer;
+    float damageTimer, coolDownTimer;
 
     Text attachCarText;
     const string ATTACH = "ATTACH", DETACH = "DETACH";
@@ -36,7 +36,7 @@ public class TowController : MonoBehaviour
     void Start()
     {
         damageTimer = 5f;
-        cullDownTimer = 3f;
+        coolDownTimer = 3f;
         attachCarText = attachCar.GetComponentInChildren<Text>();
         towButton = towObject.GetComponent<RCCUIDashboardButton>();
         towButton.CarDecouple += () => { if (CarDecoupled != null) CarDecoupled(); };
@@ -57,13 +57,13 @@ public class TowController : MonoBehaviour
     void Update()
     {
         damageTimer += Time.deltaTime;
-        cullDownTimer += Time.deltaTime;
+        coolDownTimer += Time.deltaTime;
         if ((!rcc.towOn && joint1) || (joint1 && joint1.connectedBody == null) || (rcc.towOn && !rcc.towCoupled && joint1)) {
             if(car != null)
                 car.ChangeState(EvacuationState.Decoupled);
             car = null;
             if (joint1 != null) Destroy(joint1);
-            cullDownTimer = 0;
+            coolDownTimer = 0;
             rcc.towCoupled = false;
         }
         else if (towTipLeft.carToEvacuate != null && towTipRight.carToEvacuate != null) {
@@ -71,7 +71,7 @@ public class TowController : MonoBehaviour
                 if (towTipLeft.carToEvacuate == towTipRight.carToEvacuate) {
                     attachCar.interactable = true;
                     attachCarText.text = ATTACH;
-                    if (cullDownTimer > 3 && canAttach) {
+                    if (coolDownTimer > 3 && canAttach) {
                         canAttach = false;
                         rcc.towCoupled = true;
                         print("сцепить");
