@@ -30,8 +30,7 @@ public class TowGear : MonoBehaviour
 
     void ChangeGear(float val)
     {
-        int roundVal = Mathf.RoundToInt(val);
-        if (Mathf.RoundToInt(roundVal) == 0) {
+        if (Mathf.RoundToInt(val) == 0) {
             gearBoxScrollbar.value = 0;
             rcc.changingGear = false;
             rcc.automaticGear = true;
