@@ -11,7 +11,7 @@ public partial class CarOptimizer : MonoBehaviour
     // Optimizes performance
     private Transform player;
     private Transform[] children;
-    private GameObject[] childrenGameobjecs;
+    private GameObject[] childrenGameObjects;
     private CarAI[] carAI;
     public float optimizeDistance = 150f;
 
@@ -22,12 +22,12 @@ public partial class CarOptimizer : MonoBehaviour
 
         children = new Transform[carAI.Length];
 
-        childrenGameobjecs = new GameObject[carAI.Length];
+        childrenGameObjects = new GameObject[carAI.Length];
 
         for (int i = 0; i < carAI.Length; i++)
         {
             children[i] = carAI[i].transform;
-            childrenGameobjecs[i] = carAI[i].gameObject;
+            childrenGameObjects[i] = carAI[i].gameObject;
         }
 
         StartCoroutine(DistanceOptimizer());
@@ -41,7 +41,7 @@ public partial class CarOptimizer : MonoBehaviour
             for (int i = 0; i < children.Length; i++)
             {
                 bool near = Vector3.Distance(children[i].position, player.position) < optimizeDistance;
-                if (childrenGameobjecs[i].activeSelf != near) childrenGameobjecs[i].SetActive(near);
+                if (childrenGameObjects[i].activeSelf != near) childrenGameObjects[i].SetActive(near);
             }
             yield return wait;
         }
