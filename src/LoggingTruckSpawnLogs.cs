@@ -7,7 +7,7 @@ public class LoggingTruckSpawnLogs : MonoBehaviour
 
     private Vector3 initialTrailerPosition;
     private Quaternion initialTrailerRotation;
-    private Vector3[] initilaLogsPos;
+    private Vector3[] initialLogsPos;
     private Quaternion[] initialLogsRot;
 
     void Start()
@@ -15,20 +15,20 @@ public class LoggingTruckSpawnLogs : MonoBehaviour
         if (PlayerData.GameRegime != GameRegime.Free)
             return;
 
-        CashInitialValues();
+        CacheInitialValues();
         GameManager.instance.freeRideTaskController.TaskStarted += FreeRideTaskController_TurnOnLogs;
         GameManager.instance.freeRideTaskController.TaskCompleted += FreeRideTaskController_TurnOffLogs;
     }
 
-    void CashInitialValues()
+    void CacheInitialValues()
     {
         initialTrailerPosition = trailer.localPosition;
         initialTrailerRotation = trailer.localRotation;
-        initilaLogsPos = new Vector3[loggingTruckLogs.Length];
+        initialLogsPos = new Vector3[loggingTruckLogs.Length];
         initialLogsRot = new Quaternion[loggingTruckLogs.Length];
         for (int i = 0; i < loggingTruckLogs.Length; i++)
         {
-            initilaLogsPos[i] = loggingTruckLogs[i].localPosition;
+            initialLogsPos[i] = loggingTruckLogs[i].localPosition;
             initialLogsRot[i] = loggingTruckLogs[i].localRotation;
         }
     }
@@ -57,7 +57,7 @@ public class LoggingTruckSpawnLogs : MonoBehaviour
         trailer.localRotation = initialTrailerRotation;
         for (int i = 0; i < loggingTruckLogs.Length; i++)
         {
-            loggingTruckLogs[i].localPosition = initilaLogsPos[i];
+            loggingTruckLogs[i].localPosition = initialLogsPos[i];
             loggingTruckLogs[i].localRotation = initialLogsRot[i];
         }
     }
