@@ -7,7 +7,6 @@ public class SmoothFollowTarget : MonoBehaviour
 	
 	void Update ()
   {
-    Vector3 temp = new Vector3(target.position.x, target.position.y * height,target.position.z);
-    transform.position = temp;
+    transform.position = new Vector3(target.position.x, target.position.y * height,target.position.z);
 	}
 }
