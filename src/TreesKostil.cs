@@ -17,8 +17,8 @@ public class TreesKostil : MonoBehaviour
         }
         for (int i = 0; i < gameObject.transform.childCount - 1; i++) {
             GameObject bCube = gameObject.transform.GetChild(i).gameObject;
-            GameObject newLog = Instantiate(treeRopeZone, bCube.transform.position, Quaternion.Euler(-90, 0, 0));
-            newLog.transform.SetParent(bCube.transform);
+            GameObject newRopeZone = Instantiate(treeRopeZone, bCube.transform.position, Quaternion.Euler(-90, 0, 0));
+            newRopeZone.transform.SetParent(bCube.transform);
         }
     }
 }
