@@ -9,10 +9,6 @@ namespace UnityStandardAssets.Water
     [ExecuteInEditMode]
     public class WaterBasic : MonoBehaviour
     {
-        public WaterBasic()
-        {
-        }
-
         private void Update()
         {
             var renderer = GetComponent<Renderer>();
