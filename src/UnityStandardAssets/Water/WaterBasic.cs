@@ -27,10 +27,10 @@ namespace UnityStandardAssets.Water
             float waveScale = mat.GetFloat("_WaveScale");
 
             float t = (Time.time / 20.0f);
-            var offsetClamped = waveSpeed * (t * waveScale);
+            var offset = waveSpeed * (t * waveScale);
             // Each component wraps into 0..1. For example, at Time.time 40 t is 2, and with scale
             // 0.5 and speed x 0.8 the x offset is 0.8.
-            var offsetVector = new Vector4(Mathf.Repeat(offsetClamped.x, 1.0f), Mathf.Repeat(offsetClamped.y, 1.0f), Mathf.Repeat(offsetClamped.z, 1.0f), Mathf.Repeat(offsetClamped.w, 1.0f));
+            var offsetVector = new Vector4(Mathf.Repeat(offset.x, 1.0f), Mathf.Repeat(offset.y, 1.0f), Mathf.Repeat(offset.z, 1.0f), Mathf.Repeat(offset.w, 1.0f));
             mat.SetVector("_WaveOffset", offsetVector);
         }
     }
