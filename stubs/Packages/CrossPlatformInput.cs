@@ -67,8 +67,3 @@ namespace UnityStandardAssets.CrossPlatformInput
         }
     }
 }
-
-// ForcedReset uses the manager without the namespace; this gives it the same statics there.
-public class CrossPlatformInputManager : UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager
-{
-}
