@@ -222,7 +222,7 @@ public class BotController : MonoBehaviour
 	Vector3 GetRndSpawnPosition(out bool error)
 	{
         error = false;
-        Vector2 t = new Vector2 ();
+        Vector2 offset = new Vector2 ();
 		bool valid_radius = false;
         bool allowed_set = false;
 
@@ -237,8 +237,8 @@ public class BotController : MonoBehaviour
                 // min_spawn_radius. With max 50 and min 20, a sample at distance 15 is redrawn and
                 // one at 30 is kept. The budget of 100 counts every draw across all ground
                 // retries; when it runs out, the error flag is set.
-                t = Random.insideUnitCircle * max_spawn_radius;
-                valid_radius = t.x * t.x + t.y * t.y > min_spawn_radius * min_spawn_radius;
+                offset = Random.insideUnitCircle * max_spawn_radius;
+                valid_radius = offset.x * offset.x + offset.y * offset.y > min_spawn_radius * min_spawn_radius;
                 --maxCycles;
                 if(maxCycles<=0)
                 {
@@ -249,7 +249,7 @@ public class BotController : MonoBehaviour
 
             // The ray starts 1000 units above the sample point and reaches 1500 down, so it finds
             // ground up to 500 units below the player.
-            Vector3 src = new Vector3(t.x,  _aux_height, t.y) + player.position;
+            Vector3 src = new Vector3(offset.x,  _aux_height, offset.y) + player.position;
             Ray ray = new Ray(src, -Vector3.up);
 
             // A miss leaves the collider null, which AllowedSetOfBots rejects, so the loop draws
