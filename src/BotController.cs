@@ -87,7 +87,7 @@ public class BotController : MonoBehaviour
         player = GameManager.instance.playerTransform.transform;
         StartCoroutine("cr_SpawnCD");
 
-        FillSetOfBotDictitonary();
+        FillSetOfBotDictionary();
         nodes = GameObject.FindGameObjectsWithTag("Node");
 
         // Keeps despawn checks and spawn positions centred on whichever car the player currently
@@ -98,13 +98,13 @@ public class BotController : MonoBehaviour
     private BotSet currentBotSet;
     Dictionary<int, BotSet> botSetDictionary;
 
-    private void FillSetOfBotDictitonary()
+    private void FillSetOfBotDictionary()
     {
         botSetDictionary = new Dictionary<int, BotSet>();
-        foreach (var list in setOfBot)
+        foreach (var botSet in setOfBot)
         {
             // Keyed by the layer of the sample object; two sets that share a layer make Add throw.
-            botSetDictionary.Add(list.objectWithAllowedLayer.layer, list);
+            botSetDictionary.Add(botSet.objectWithAllowedLayer.layer, botSet);
         }
     }
 
@@ -222,11 +222,11 @@ public class BotController : MonoBehaviour
 	Vector3 GetRndSpawnPosition(out bool error)
 	{
         error = false;
-        Vector2 t = new Vector2 ();
+        Vector2 offset = new Vector2 ();
 		bool valid_radius = false;
         bool allowed_set = false;
 
-        RaycastHit prHit = new RaycastHit();
+        RaycastHit groundHit = new RaycastHit();
         int maxCycles = 100;
 
         while(!allowed_set)
@@ -237,8 +237,8 @@ public class BotController : MonoBehaviour
                 // min_spawn_radius. With max 50 and min 20, a sample at distance 15 is redrawn and
                 // one at 30 is kept. The budget of 100 counts every draw across all ground
                 // retries; when it runs out, the error flag is set.
-                t = Random.insideUnitCircle * max_spawn_radius;
-                valid_radius = t.x * t.x + t.y * t.y > min_spawn_radius * min_spawn_radius;
+                offset = Random.insideUnitCircle * max_spawn_radius;
+                valid_radius = offset.x * offset.x + offset.y * offset.y > min_spawn_radius * min_spawn_radius;
                 --maxCycles;
                 if(maxCycles<=0)
                 {
@@ -249,17 +249,17 @@ public class BotController : MonoBehaviour
 
             // The ray starts 1000 units above the sample point and reaches 1500 down, so it finds
             // ground up to 500 units below the player.
-            Vector3 src = new Vector3(t.x,  _aux_height, t.y) + player.position;
+            Vector3 src = new Vector3(offset.x,  _aux_height, offset.y) + player.position;
             Ray ray = new Ray(src, -Vector3.up);
 
             // A miss leaves the collider null, which AllowedSetOfBots rejects, so the loop draws
             // again.
-            Physics.Raycast(ray, out prHit, 1500, layer_mask);
-            allowed_set = AllowedSetOfBots(prHit);
+            Physics.Raycast(ray, out groundHit, 1500, layer_mask);
+            allowed_set = AllowedSetOfBots(groundHit);
             valid_radius = false;
         }
 
-        return prHit.point;
+        return groundHit.point;
     }
 
     private bool AllowedSetOfBots(RaycastHit hit)
@@ -267,11 +267,11 @@ public class BotController : MonoBehaviour
         if (hit.collider == null)
             return false;
 
-        foreach (var Set in botSetDictionary.Values)
+        foreach (var botSet in botSetDictionary.Values)
         {
-            if (hit.collider.gameObject.layer == Set.objectWithAllowedLayer.layer)
+            if (hit.collider.gameObject.layer == botSet.objectWithAllowedLayer.layer)
             {
-                currentBotSet = botSetDictionary[Set.objectWithAllowedLayer.layer];
+                currentBotSet = botSetDictionary[botSet.objectWithAllowedLayer.layer];
                 return true;
             }
         }
