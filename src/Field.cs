@@ -571,12 +571,7 @@ public class FieldCell : MonoBehaviour
                         Destroy(gameObject);
                         // Only this pickup is taken out of PlayerData.cutGrass; the others stay
                         // tracked.
-                        List<GameObject> toRemove = new List<GameObject>();
-                        foreach (GameObject item in PlayerData.instance.cutGrass)
-                        {
-                            if (item == gameObject) toRemove.Add(item);
-                        }
-                        PlayerData.instance.cutGrass.RemoveAll(x => toRemove.Contains(x));
+                        PlayerData.instance.cutGrass.RemoveAll(x => x == gameObject);
                     }
                     break;
                 default:
